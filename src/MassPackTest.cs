@@ -94,7 +94,24 @@ public class MassPackTest : MonoBehaviour {
     public void IcloudEnable() {
         MassUtils.Log("MassPackTest IcloudEnable");
         
-        MassPack.IcloudEnable(); 
+        MassPack.IcloudEnable(EventMassPackIcloudReadFileSuccess, EventMassPackIcloudReadFileError,
+                              EventMassPackIcloudWriteFileSuccess, EventMassPackIcloudWriteFileError); 
+    }
+
+    void EventMassPackIcloudReadFileSuccess(string _name, string _text) {
+        MassUtils.Log("MassPackTest EventMassPackIcloudReadFileSuccess _name: " + _name + " _text: " + _text);
+    }
+
+    void EventMassPackIcloudReadFileError(string _name, int _errorCode) {
+        MassUtils.Log("MassPackTest EventMassPackIcloudReadFileError _name: " + _name + " _errorCode: " + _errorCode);
+    }
+
+    void EventMassPackIcloudWriteFileSuccess(string _name) {
+        MassUtils.Log("MassPackTest EventMassPackIcloudWriteFileSuccess _name: " + _name);
+    }
+
+    void EventMassPackIcloudWriteFileError(string _name, int _errorCode) {
+        MassUtils.Log("MassPackTest EventMassPackIcloudWriteFileError _name: " + _name + " _errorCode: " + _errorCode);
     }
 
     public void IcloudDisable() {

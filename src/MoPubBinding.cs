@@ -82,7 +82,7 @@ public class MoPubBinding
 
     }
 
-    public static void requestInterstitialAd(string adUnitId, string keywords)
+    public static void requestInterstitialAd(string adUnitId, string keywords = null)
     {
         if (Application.platform == RuntimePlatform.Android)
         {

@@ -1318,7 +1318,7 @@ namespace CubeTube
         public void CollideWithCollectable( GameCollectable _gameCollectable ) {
             // Only coins are handled. Other collectable types are ignored without firing an event.
             switch ( _gameCollectable.type_ ) {
-                case GameCollectable.Type.COIN :
+                case GameCollectable.Type.COINS :
                     GameSave.AddCoins( _gameCollectable.amount_ );
                     GameSave.Instance.EventAddCoins(_gameCollectable.amount_);
                     EventCollideWithCollectable();

@@ -120,7 +120,7 @@ namespace CubeTube
 			for (int elementId = 0; elementId < gameTerrain.gameTerrainElements_.Count; elementId++) {
 				if (gameTerrain.gameTerrainElements_ [elementId] == null)
 					continue;
-				gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.AnimationType.MENU);
+				gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.ANIMATION_TYPE_MENU);
 			}
 			for (int terrainId = startTerrainNumber_; terrainId < endTerrainNumber_; terrainId ++) {
 				gameTerrain = GetTerrainRingElement(terrainId);
@@ -128,7 +128,7 @@ namespace CubeTube
 					for (int elementId = 0; elementId < gameTerrain.gameTerrainElements_.Count; elementId++) {
 						if (gameTerrain.gameTerrainElements_ [elementId] == null)
 							continue;
-						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.AnimationType.MENU_BLOCKS);
+						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.ANIMATION_TYPE_MENU);
 					}
 				}
 			}
@@ -142,7 +142,7 @@ namespace CubeTube
 					for (int elementId = 0; elementId < gameTerrain.gameTerrainElements_.Count; elementId++) {
 						if (gameTerrain.gameTerrainElements_ [elementId] == null)
 							continue;
-						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.AnimationType.GAME);
+						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.ANIMATION_TYPE_GAME);
 					}
 				}
 			}
@@ -157,7 +157,7 @@ namespace CubeTube
 					for (int elementId = 0; elementId < gameTerrain.gameTerrainElements_.Count; elementId++) {
 						if (gameTerrain.gameTerrainElements_ [elementId] == null)
 							continue;
-						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.AnimationType.MENU_START);
+						gameTerrain.gameTerrainElements_[elementId].SetAnimationType (GameTerrainElement.ANIMATION_TYPE_MENU_START);
 					}
 				}
 			}
@@ -197,7 +197,7 @@ namespace CubeTube
 			for (int elementId = 0; elementId < gameTerrain.gameTerrainElements_.Count; elementId++) {
 				if (gameTerrain.gameTerrainElements_ [elementId] != null) {
 					if (_deleteAnimated) {
-						gameTerrain.gameTerrainElements_ [elementId].SetAnimationType (GameTerrainElement.AnimationType.DELETE);
+						gameTerrain.gameTerrainElements_ [elementId].SetAnimationType (GameTerrainElement.ANIMATION_TYPE_GAME_DELETE);
 						AddAnimateTerrainElement (gameTerrain.gameTerrainElements_ [elementId]);
 					} else {
 						gameTerrain.gameTerrainElements_ [elementId].DeleteCollectable ();

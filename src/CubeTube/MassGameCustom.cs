@@ -195,7 +195,7 @@ namespace CubeTube {
             string lConfigData = PlayerPrefs.GetString(CONFIG_SAVE_NAME);
             bool lConfigOk = false;
             if (!string.IsNullOrEmpty(lConfigData)) {
-                var lResultReceived = Facebook.MiniJSON.Json.Deserialize(lConfigData) as Dictionary<string, object>;
+                var lResultReceived = MassUtilsCollection.MiniJSON.Json.Deserialize(lConfigData) as Dictionary<string, object>;
                 lConfigOk = _ParseConfigServerData(lResultReceived);
 
             }
@@ -204,7 +204,7 @@ namespace CubeTube {
                 // Offline Config
                 lConfigData = configOffline_;
                 if (!string.IsNullOrEmpty(lConfigData)) {
-                    var lResultReceived = Facebook.MiniJSON.Json.Deserialize(lConfigData) as Dictionary<string, object>;
+                    var lResultReceived = MassUtilsCollection.MiniJSON.Json.Deserialize(lConfigData) as Dictionary<string, object>;
                     lConfigOk = _ParseConfigServerData(lResultReceived);
 
                 }
@@ -220,7 +220,7 @@ namespace CubeTube {
             Dictionary<string, object> lDictionaryToSave = new Dictionary<string, object>();
             lDictionaryToSave.Add("config", _objectConfigOk);
 
-            PlayerPrefs.SetString(CONFIG_SAVE_NAME, Facebook.MiniJSON.Json.Serialize(lDictionaryToSave));
+            PlayerPrefs.SetString(CONFIG_SAVE_NAME, MassUtilsCollection.MiniJSON.Json.Serialize(lDictionaryToSave));
         }
 
         public static Config GetConfig () {
@@ -393,7 +393,7 @@ namespace CubeTube {
 
                 MassUtils.Log(_result.Text);
 
-                var lResultReceived = Facebook.MiniJSON.Json.Deserialize(_result.Text) as Dictionary<string, object>;
+                var lResultReceived = MassUtilsCollection.MiniJSON.Json.Deserialize(_result.Text) as Dictionary<string, object>;
 
                 if (_ParseConfigServerData(lResultReceived)) {
                     // The refresh timer moves only on a successful parse, so failed fetches are

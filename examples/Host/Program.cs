@@ -1,0 +1,17 @@
+using System;
+
+namespace Host
+{
+    /// <summary>
+    /// Starts the game scene, or with the argument "plugins" the plug-in screen, and feeds it the
+    /// commands typed on standard input.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length > 0 && args[0] == "plugins") return PluginScreen.Run(Console.In, Console.Out);
+            return GameScene.Run(Console.In, Console.Out);
+        }
+    }
+}
