@@ -1,4 +1,4 @@
-// TEMPORARY compile-only declarations for issue 4 (the game's start and game classes).
+// TEMPORARY compile-only, inert declarations for issue 4 (the game's start and game classes).
 // Each is replaced by the real class in its own file; this file is then deleted.
 using System;
 using UnityEngine;
@@ -11,27 +11,27 @@ public class GameCubeSkinConfig
     public class PrefabConfig { public MaterialEntry[] materials_; }
     public class Skin { public PrefabConfig cubeDeathFallPrefab_; public PrefabConfig cubeDeathHitPrefab_; public PrefabConfig cubeUnknownUnlockPrefab_; }
     public Skin[] skins;
-    public static string GetStringFromMaterialColorName(string colorName) { throw new NotImplementedException(); }
-    public void SetDeathSkin(GameCube gameCube, int skinId) { throw new NotImplementedException(); }
-    public void SetSkin(GameCube gameCube, int skinId) { throw new NotImplementedException(); }
+    public static string GetStringFromMaterialColorName(string colorName) { return default; }
+    public void SetDeathSkin(GameCube gameCube, int skinId) { }
+    public void SetSkin(GameCube gameCube, int skinId) { }
 }
 
-public static class GameOptimization { public static void Initialization() { throw new NotImplementedException(); } }
+public static class GameOptimization { public static void Initialization() { } }
 
 public class GameSave
 {
-    public static GameSave Instance { get { throw new NotImplementedException(); } }
-    public static void AddCoins(int amount) { throw new NotImplementedException(); }
-    public static void AddDieCrash() { throw new NotImplementedException(); }
-    public static void AddDieFall() { throw new NotImplementedException(); }
-    public void EventAddCoins(int amount) { throw new NotImplementedException(); }
-    public static int GetCoinsCollected() { throw new NotImplementedException(); }
-    public static int GetDieFall() { throw new NotImplementedException(); }
-    public static int GetDieNumber() { throw new NotImplementedException(); }
-    public static int GetLastGameCoins() { throw new NotImplementedException(); }
-    public static int GetScoreBeat() { throw new NotImplementedException(); }
-    public static bool IsAdFree() { throw new NotImplementedException(); }
-    public static void ResetLastGameCoins() { throw new NotImplementedException(); }
+    public static GameSave Instance { get { return default; } }
+    public static void AddCoins(int amount) { }
+    public static void AddDieCrash() { }
+    public static void AddDieFall() { }
+    public void EventAddCoins(int amount) { }
+    public static int GetCoinsCollected() { return default; }
+    public static int GetDieFall() { return default; }
+    public static int GetDieNumber() { return default; }
+    public static int GetLastGameCoins() { return default; }
+    public static int GetScoreBeat() { return default; }
+    public static bool IsAdFree() { return default; }
+    public static void ResetLastGameCoins() { }
 }
 
 public class MainMenu
@@ -44,8 +44,8 @@ public class MenuFlow
 {
     public class GameRace { public GameCube gameCube_; }
     public GameRace gameRace_;
-    public static MenuFlow Instance { get { throw new NotImplementedException(); } }
-    public Vector3 GetCameraPosition() { throw new NotImplementedException(); }
+    public static MenuFlow Instance { get { return default; } }
+    public Vector3 GetCameraPosition() { return default; }
 }
 
 public class PageSwipeController

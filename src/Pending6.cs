@@ -1,4 +1,4 @@
-// TEMPORARY compile-only declarations for issue 6 (ads, purchases, free coins and servers).
+// TEMPORARY compile-only, inert declarations for issue 6 (ads, purchases, free coins and servers).
 // Each is replaced by the real stand-in in its own file; this file is then deleted.
 using System;
 using System.Collections.Generic;
@@ -32,38 +32,38 @@ public class TapjoyPlugin : MonoBehaviour
     public static event Action connectCallSucceeded;
     public static event Action<int> getTapPointsSucceeded;
     public static event Action<int> spendTapPointsSucceeded;
-    public static void ActionComplete(string actionId) { throw new NotImplementedException(); }
-    public static void GetTapPoints() { throw new NotImplementedException(); }
-    public static void RequestTapjoyConnect(string sdkKey, Dictionary<string, object> flags) { throw new NotImplementedException(); }
-    public static void ShowOfferWallPlacement(string placementName) { throw new NotImplementedException(); }
-    public static void SpendTapPoints(int points) { throw new NotImplementedException(); }
+    public static void ActionComplete(string actionId) { }
+    public static void GetTapPoints() { }
+    public static void RequestTapjoyConnect(string sdkKey, Dictionary<string, object> flags) { }
+    public static void ShowOfferWallPlacement(string placementName) { }
+    public static void SpendTapPoints(int points) { }
 }
 
 public static class TapjoyPluginAndroid
 {
-    public static void CreatePlacement(string placementGuid, string placementName) { throw new NotImplementedException(); }
-    public static bool IsPlacementContentAvailable(string placementGuid) { throw new NotImplementedException(); }
-    public static bool IsPlacementContentReady(string placementGuid) { throw new NotImplementedException(); }
-    public static void RequestPlacementContent(string placementGuid) { throw new NotImplementedException(); }
-    public static void ShowPlacementContent(string placementGuid) { throw new NotImplementedException(); }
+    public static void CreatePlacement(string placementGuid, string placementName) { }
+    public static bool IsPlacementContentAvailable(string placementGuid) { return default; }
+    public static bool IsPlacementContentReady(string placementGuid) { return default; }
+    public static void RequestPlacementContent(string placementGuid) { }
+    public static void ShowPlacementContent(string placementGuid) { }
 }
 
 public class AmazonIAPManager : MonoBehaviour { }
 public class AmazonReceipt { public string token; }
-public static class GoogleIAB { public static void setAutoVerifySignatures(bool shouldVerify) { throw new NotImplementedException(); } }
+public static class GoogleIAB { public static void setAutoVerifySignatures(bool shouldVerify) { } }
 public class GooglePurchase { public string originalJson; public string signature; }
 public class IAPProduct { public string currencyCode; public string description; public string price; public string productId; public string title; }
 
 public static class IAP
 {
     public static string amazonUserId_;
-    public static AmazonReceipt GetAmazonPurchaseFromPlatformId(string platformId) { throw new NotImplementedException(); }
-    public static GooglePurchase GetGooglePurchaseFromPlatformId(string platformId) { throw new NotImplementedException(); }
-    public static void SetAmazonIAP() { throw new NotImplementedException(); }
-    public static void init(string androidPublicKey, Action<bool> completionHandler) { throw new NotImplementedException(); }
-    public static void purchaseConsumableProduct(string productId, Action<bool, string, string> completionHandler) { throw new NotImplementedException(); }
-    public static void purchaseNonconsumableProduct(string productId, Action<bool, string, string> completionHandler) { throw new NotImplementedException(); }
-    public static void requestProductData(string[] iosProductIdentifiers, string[] productIdentifiers, Action<List<IAPProduct>> completionHandler) { throw new NotImplementedException(); }
-    public static void restoreCompletedTransactionsAmazon(string[] productIdentifiers, Action<string, string, string> completionHandler) { throw new NotImplementedException(); }
-    public static void restoreCompletedTransactionsAndroid(string[] productIdentifiers, Action<string, string, string> completionHandler) { throw new NotImplementedException(); }
+    public static AmazonReceipt GetAmazonPurchaseFromPlatformId(string platformId) { return default; }
+    public static GooglePurchase GetGooglePurchaseFromPlatformId(string platformId) { return default; }
+    public static void SetAmazonIAP() { }
+    public static void init(string androidPublicKey, Action<bool> completionHandler) { }
+    public static void purchaseConsumableProduct(string productId, Action<bool, string, string> completionHandler) { }
+    public static void purchaseNonconsumableProduct(string productId, Action<bool, string, string> completionHandler) { }
+    public static void requestProductData(string[] iosProductIdentifiers, string[] productIdentifiers, Action<List<IAPProduct>> completionHandler) { }
+    public static void restoreCompletedTransactionsAmazon(string[] productIdentifiers, Action<string, string, string> completionHandler) { }
+    public static void restoreCompletedTransactionsAndroid(string[] productIdentifiers, Action<string, string, string> completionHandler) { }
 }
