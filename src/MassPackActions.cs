@@ -823,13 +823,13 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IcloudIsSupported()
 	{
-		if (isIcloudAvailable()) return IcloudBinding.IcloudIsSupported();
+		if (isIcloudAvailable()) return BrataDor.GooglePlay.GooglePlayBinding.IcloudIsSupported();
 		return false;
 	}
 	
 	public static bool IcloudIsLoggedIn()
 	{
-		if (isIcloudAvailable()) return IcloudBinding.IcloudIsLoggedIn();
+		if (isIcloudAvailable()) return BrataDor.GooglePlay.GooglePlayBinding.IcloudIsLoggedIn();
 		return false;
 	}
 	
@@ -840,7 +840,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	private void _IcloudInitialize()
 	{
-		IcloudBinding.IcloudInitialize(string.Empty);
+		BrataDor.GooglePlay.GooglePlayBinding.IcloudInitialize(string.Empty);
 	}
 
 	public static void IcloudEnable(
@@ -855,7 +855,7 @@ public partial class MassPack : Singleton<MassPack> {
 		massPack.eventsMassPackIcloudWriteFileSuccess_ = _successWriteAction;
 		massPack.eventsMassPackIcloudWriteFileError_ = _errorWriteAction;
 
-		IcloudBinding.IcloudEnable();
+		BrataDor.GooglePlay.GooglePlayBinding.IcloudEnable();
 	}
 
 	public static void IcloudDisable()
@@ -866,7 +866,7 @@ public partial class MassPack : Singleton<MassPack> {
 		massPack.eventsMassPackIcloudWriteFileSuccess_ = null;
 		massPack.eventsMassPackIcloudWriteFileError_ = null;
 		
-		IcloudBinding.IcloudDisable();
+		BrataDor.GooglePlay.GooglePlayBinding.IcloudDisable();
 	}
 
 	public static void IcloudReadFile(string fileName)
@@ -892,7 +892,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 		
-		IcloudBinding.IcloudReadFile(fileName);
+		BrataDor.GooglePlay.GooglePlayBinding.IcloudReadFile(fileName);
 	}
 
 	public static void IcloudWriteFile(string fileName, string fileText)
@@ -918,7 +918,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 		
-		IcloudBinding.IcloudWriteFile(fileName, fileText);
+		BrataDor.GooglePlay.GooglePlayBinding.IcloudWriteFile(fileName, fileText);
 	}
 	
 	#endregion
