@@ -458,6 +458,8 @@ public partial class MassPack : Singleton<MassPack> {
 
     void OnDisable()
     {
+        OnDisableMopub();
+        OnDisableTapjoy();
     }
 
     void OnApplicationPause(bool pause)
