@@ -127,7 +127,7 @@ namespace CubeTube
         /// Input controller.
         /// </summary>
 
-        public PageSwipeController swipeController_ = null;
+        public BrataDor.Controls.SmartController swipeController_ = null;
 
         /// <summary>
         /// Reference to the other objects in the scene.
@@ -879,12 +879,12 @@ namespace CubeTube
             }
         }
 
-        void EventEndMove( Vector2 _startMove )
+        void EventEndMove( Vector2 _endMove, Vector2 _startMove, float _time )
         {
             startMoving_ = false;
         }
 
-        void EventMove( Vector2 _swipeMove )
+        void EventMove( Vector2 _swipeMove, Vector2 _startMove )
         {
         }
 
