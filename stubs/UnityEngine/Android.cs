@@ -36,9 +36,6 @@ namespace UnityEngine
             instance_ = constructor.Invoke(values);
         }
 
-        /// <summary>The stand-in object behind this handle.</summary>
-        public object Instance { get { return instance_; } }
-
         public void Call(string methodName, params object[] args) { Invoke(instance_, methodName, args, BindingFlags.Instance); }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)

@@ -8,13 +8,10 @@ namespace UnityEngine
 {
     public static class StandIn
     {
-        /// <summary>URLs that Application.OpenURL was asked to open, in order.</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
-
         public static bool QuitRequested { get; internal set; }
 
         /// <summary>One frame of the given length, in Unity's order: Start of new scripts, Update,
-        /// invokes, coroutines, LateUpdate, then the objects destroyed during the frame.</summary>
+        /// invokes, coroutines, then LateUpdate.</summary>
         public static void RunFrame(float seconds)
         {
             Time.Advance(seconds);
@@ -32,12 +29,11 @@ namespace UnityEngine
                 if (mb.live_ && mb.started_ && !mb.destroyed_) Scene.Send(mb, "Update");
             }
             Scene.RunInvokes();
-            Scene.RunCoroutines(false);
+            Scene.RunCoroutines();
             foreach (MonoBehaviour mb in Scene.Behaviours())
             {
                 if (mb.live_ && mb.started_ && !mb.destroyed_) Scene.Send(mb, "LateUpdate");
             }
-            Scene.DestroyQueued();
         }
 
         /// <summary>Sends OnApplicationPause to every live script, as when the app goes to the
@@ -61,11 +57,9 @@ namespace UnityEngine
             Scene.objects_.Clear();
             Scene.invokes_.Clear();
             Scene.coroutines_.Clear();
-            Scene.toDestroy_.Clear();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
-            OpenedUrls.Clear();
             QuitRequested = false;
         }
     }
@@ -76,7 +70,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -91,7 +84,6 @@ namespace UnityEngine
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale_;
             time += deltaTime;
             realtimeSinceStartup += seconds;
@@ -101,7 +93,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = smoothDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = smoothDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale_ = 1f;
         }
@@ -120,7 +112,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
 
         public static void LogException(Exception exception)
@@ -185,11 +176,7 @@ namespace UnityEngine
             }
         }
 
-        public static void OpenURL(string url)
-        {
-            StandIn.OpenedUrls.Add(url);
-            Console.WriteLine("OpenURL: " + url);
-        }
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
         public static void Quit() { StandIn.QuitRequested = true; }
     }

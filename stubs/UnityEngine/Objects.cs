@@ -41,9 +41,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        /// <summary>Destroys the object at the end of the frame, as Unity does.</summary>
-        public static void Destroy(Object obj) { Scene.QueueDestroy(obj); }
-
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -99,8 +96,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject_.transform; } }
 
         public T GetComponent<T>() { return gameObject_.GetComponent<T>(); }
-
-        public void SendMessage(string methodName, object value = null) { gameObject_.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -150,14 +145,10 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { Scene.invokes_.RemoveAll(i => i.owner_ == (object)this && i.method_ == methodName); }
 
-        public void CancelInvoke() { Scene.invokes_.RemoveAll(i => i.owner_ == (object)this); }
-
-        public bool IsInvoking(string methodName) { return Scene.invokes_.Exists(i => i.owner_ == (object)this && i.method_ == methodName); }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
     }
 
     public sealed class GameObject : Object
@@ -377,7 +368,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects_ = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines_ = new List<Coroutine>();
         internal static readonly List<PendingInvoke> invokes_ = new List<PendingInvoke>();
-        internal static readonly List<Object> toDestroy_ = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods_ = new Dictionary<(Type, string), MethodInfo>();
 
         internal static IEnumerable<MonoBehaviour> Behaviours()
@@ -533,27 +523,13 @@ namespace UnityEngine
             coroutines_.Remove(coroutine);
         }
 
-        internal static void RunCoroutines(bool endOfFrame)
+        internal static void RunCoroutines()
         {
             foreach (Coroutine coroutine in coroutines_.ToArray())
             {
                 if (!coroutines_.Contains(coroutine)) continue;
                 Step(coroutine);
             }
-        }
-
-        internal static void QueueDestroy(Object obj)
-        {
-            if (!IsNullOrQueued(obj)) toDestroy_.Add(obj);
-        }
-
-        private static bool IsNullOrQueued(Object obj) { return Object.IsNull(obj) || toDestroy_.Contains(obj); }
-
-        internal static void DestroyQueued()
-        {
-            Object[] queued = toDestroy_.ToArray();
-            toDestroy_.Clear();
-            foreach (Object obj in queued) DestroyNow(obj);
         }
 
         internal static void DestroyNow(Object obj)

@@ -11,14 +11,9 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        /// <summary>A phone held upright.</summary>
+        public static int width { get { return 1080; } }
+        public static int height { get { return 1920; } }
     }
 
     public static class SystemInfo
@@ -27,6 +22,8 @@ namespace UnityEngine
         public static string deviceModel { get { return "Stand-in Android device"; } }
         public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return "Android OS (stand-in on " + Environment.OSVersion.VersionString + ")"; } }
+        /// <summary>The memory this machine makes available, in MB.</summary>
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 
     public enum TouchPhase
@@ -48,11 +45,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Mouse0 = 323,
         Joystick1Button0 = 350,
         Joystick1Button1 = 351,
         Joystick1Button2 = 352,
@@ -134,10 +127,11 @@ namespace UnityEngine
         Joystick4Button18 = 428,
         Joystick4Button19 = 429,    }
 
+    /// <summary>The host has no gyroscope to switch on.</summary>
     public sealed class Gyroscope
     {
-        public bool enabled { get; set; }
-        public Vector3 gravity { get; set; }
+        public bool enabled { get { return false; } }
+        public Vector3 gravity { get { return Vector3.zero; } }
     }
 
     public static class Input
@@ -149,10 +143,9 @@ namespace UnityEngine
         private static readonly List<KeyCode> releaseQueue_ = new List<KeyCode>();
         private static readonly List<Touch> touches_ = new List<Touch>();
         private static readonly List<Touch> touchQueue_ = new List<Touch>();
-        private static readonly Dictionary<string, float> axes_ = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static Vector3 acceleration { get; set; }
+        public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Gyroscope gyro { get; } = new Gyroscope();
 
         public static int touchCount { get { return touches_.Count; } }
@@ -167,11 +160,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
 
-        public static float GetAxis(string axisName)
-        {
-            float value;
-            return axes_.TryGetValue(axisName, out value) ? value : 0f;
-        }
+        /// <summary>The host has no pad or stick.</summary>
+        public static float GetAxis(string axisName) { return 0f; }
 
         public static string[] GetJoystickNames() { return new string[0]; }
 
@@ -186,8 +176,6 @@ namespace UnityEngine
         {
             touchQueue_.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
         }
-
-        public static void SetAxis(string axisName, float value) { axes_[axisName] = value; }
 
         internal static void BeginFrame()
         {
@@ -214,7 +202,6 @@ namespace UnityEngine
             pressQueue_.Clear();
             releaseQueue_.Clear();
             touchQueue_.Clear();
-            axes_.Clear();
             BeginFrame();
         }
     }
@@ -226,7 +213,6 @@ namespace UnityEngine
         {
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
         }
 
         private static Store store_;
@@ -261,17 +247,8 @@ namespace UnityEngine
             return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float value;
-            return Data.floats.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
         public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
         public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
-
-        public static bool HasKey(string key) { return Data.strings.ContainsKey(key) || Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key); }
 
         public static void DeleteAll()
         {

@@ -91,9 +91,8 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        /// <summary>The state last cross-faded to, and the fade length asked for.</summary>
+        /// <summary>The state last cross-faded to.</summary>
         public int currentStateHash { get; private set; }
-        public float lastCrossFadeDuration { get; private set; }
 
         public static int StringToHash(string name)
         {
@@ -113,14 +112,12 @@ namespace UnityEngine
             return floats.TryGetValue(id, out value) ? value : 0f;
         }
 
-        public void SetFloat(int id, float value) { floats[id] = value; }
         public void SetBool(int id, bool value) { bools[id] = value; }
         public void SetTrigger(int id) { triggers.Add(id); }
 
         public void CrossFade(int stateHashName, float normalizedTransitionDuration)
         {
             currentStateHash = stateHashName;
-            lastCrossFadeDuration = normalizedTransitionDuration;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -167,17 +164,11 @@ namespace UnityEngine
             this.height = height;
         }
 
-        /// <summary>The encoded image; the size is read from a PNG header, else the engine's 8x8.</summary>
-        public byte[] encoded { get; private set; }
-
+        /// <summary>The size is read from a PNG header, else it is the engine's 8x8 stand-in image.</summary>
         internal static Texture2D FromBytes(byte[] data)
         {
             bool png = data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
-            Texture2D texture = png
-                ? new Texture2D(ReadInt(data, 16), ReadInt(data, 20))
-                : new Texture2D(8, 8);
-            texture.encoded = data;
-            return texture;
+            return png ? new Texture2D(ReadInt(data, 16), ReadInt(data, 20)) : new Texture2D(8, 8);
         }
 
         private static int ReadInt(byte[] data, int at) { return (data[at] << 24) | (data[at + 1] << 16) | (data[at + 2] << 8) | data[at + 3]; }

@@ -71,7 +71,6 @@ namespace UnityEngine
         internal Task task_;
 
         public bool isDone { get { return task_ == null || task_.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
