@@ -46,6 +46,7 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
+        Mouse0 = 323,
         Joystick1Button0 = 350,
         Joystick1Button1 = 351,
         Joystick1Button2 = 352,
@@ -143,8 +144,10 @@ namespace UnityEngine
         private static readonly List<KeyCode> releaseQueue_ = new List<KeyCode>();
         private static readonly List<Touch> touches_ = new List<Touch>();
         private static readonly List<Touch> touchQueue_ = new List<Touch>();
+        private static readonly Dictionary<string, float> axes_ = new Dictionary<string, float>();
 
-        public static Vector3 mousePosition { get; private set; }
+        /// <summary>Set by the host; the left button is KeyCode.Mouse0, pressed like a key.</summary>
+        public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Gyroscope gyro { get; } = new Gyroscope();
 
@@ -156,12 +159,17 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held_.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down_.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up_.Contains(key); }
-        /// <summary>The host gives touches, not a mouse.</summary>
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-        /// <summary>The host has no pad or stick.</summary>
-        public static float GetAxis(string axisName) { return 0f; }
+        public static float GetAxis(string axisName)
+        {
+            float value;
+            return axes_.TryGetValue(axisName, out value) ? value : 0f;
+        }
+
+        /// <summary>Stand-in: the axis keeps this value from the next read until set again.</summary>
+        public static void SetAxis(string axisName, float value) { axes_[axisName] = value; }
 
         public static string[] GetJoystickNames() { return new string[0]; }
 
@@ -202,6 +210,7 @@ namespace UnityEngine
             pressQueue_.Clear();
             releaseQueue_.Clear();
             touchQueue_.Clear();
+            axes_.Clear();
             BeginFrame();
         }
     }
