@@ -29,7 +29,7 @@ public static class MassUtils
 
 	public static float GetRealFrameTime(float deltaTime)
 	{
-		return Mathf.Clamp(deltaTime, 0f, FRAME_TIME_MAX);
+		return GetFrameTime(deltaTime);
 	}
 
 	/// <summary>

@@ -302,9 +302,12 @@ namespace UnityEngine
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
-            Vector3 s = lossyScale;
-            return new Vector3(s.x == 0f ? 0f : local.x / s.x, s.y == 0f ? 0f : local.y / s.y, s.z == 0f ? 0f : local.z / s.z);
+            return Unscale(Quaternion.Inverse(rotation) * (point - position), lossyScale);
+        }
+
+        private static Vector3 Unscale(Vector3 v, Vector3 s)
+        {
+            return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
         }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -321,8 +324,7 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 s = parent_ == null ? Vector3.one : parent_.lossyScale;
-                localScale_ = new Vector3(s.x == 0f ? 0f : worldScale.x / s.x, s.y == 0f ? 0f : worldScale.y / s.y, s.z == 0f ? 0f : worldScale.z / s.z);
+                localScale_ = Unscale(worldScale, parent_ == null ? Vector3.one : parent_.lossyScale);
             }
             if (gameObject_ != null && !gameObject_.constructing_) Scene.RefreshTree(this);
         }
