@@ -171,7 +171,12 @@ namespace UnityEngine
         /// <summary>Stand-in: the axis keeps this value from the next read until set again.</summary>
         public static void SetAxis(string axisName, float value) { axes_[axisName] = value; }
 
-        public static string[] GetJoystickNames() { return new string[0]; }
+        private static string[] joystickNames_ = new string[0];
+
+        public static string[] GetJoystickNames() { return joystickNames_; }
+
+        /// <summary>Stand-in: the controllers the host has plugged in.</summary>
+        public static void SetJoystickNames(params string[] names) { joystickNames_ = names; }
 
         /// <summary>Stand-in: the key goes down in the next frame and stays held until released.</summary>
         public static void PressKey(KeyCode key) { pressQueue_.Add(key); }
@@ -211,6 +216,7 @@ namespace UnityEngine
             releaseQueue_.Clear();
             touchQueue_.Clear();
             axes_.Clear();
+            joystickNames_ = new string[0];
             BeginFrame();
         }
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using BrataDor.Controls;
 using BrataDor.OnDemandResources;
 using BrataDor.Utils;
 using CubeTube;
@@ -63,6 +64,58 @@ namespace Game.Tests
             queueBool.StartNextAction(false);
             Assert.Equal("bool True", ran[2]);
             Assert.Equal(3, ran.Count);
+        }
+
+        [Fact]
+        public void SmartControllerReportsTouchMouseAndPadMovesWithTheirDurations()
+        {
+            SmartController controller = new GameObject("SmartController", typeof(SmartController)).GetComponent<SmartController>();
+            int starts = 0, moves = 0;
+            List<float> durations = new List<float>();
+            List<int> controllers = new List<int>();
+            controller.AddStartMoveListener(start => starts++);
+            controller.AddMoveListener((move, fromStart) => moves++);
+            controller.AddEndMoveListener((end, start, time) => durations.Add(time));
+            controller.AddControllerChangeListener(controllers.Add);
+
+            Input.AddTouch(0, new Vector2(100f, 100f), TouchPhase.Began);
+            RunFrames(1);
+            for (int i = 0; i < 9; i++)
+            {
+                Input.AddTouch(0, new Vector2(100f, 100f + 10f * i), TouchPhase.Moved);
+                RunFrames(1);
+            }
+            Input.AddTouch(0, new Vector2(100f, 200f), TouchPhase.Ended);
+            RunFrames(1);
+            Assert.Equal(1, starts);
+            Assert.Equal(9, moves);
+            Assert.Equal(10f / 60f, durations[0], 3);
+
+            Input.PressKey(KeyCode.Mouse0);
+            RunFrames(1);
+            Input.mousePosition = new Vector3(500f, 500f, 0f);
+            RunFrames(19);
+            Input.ReleaseKey(KeyCode.Mouse0);
+            RunFrames(1);
+            Assert.Equal(2, starts);
+            Assert.Equal(28, moves);
+            Assert.Equal(20f / 60f, durations[1], 3);
+
+            Input.SetJoystickNames("Gamepad");
+            Input.PressKey(KeyCode.Joystick1Button0);
+            Input.SetAxis("Horizontal", 1f);
+            RunFrames(30);
+            Input.SetAxis("Horizontal", 0f);
+            RunFrames(1);
+            Assert.Equal(new[] { SmartController.UNKNOWN_JOYSTICK }, controllers);
+            Assert.Equal(3, starts);
+            Assert.True(moves > 28);
+            Assert.Equal(30f / 60f, durations[2], 3);
+
+            Input.AddTouch(0, new Vector2(100f, 100f), TouchPhase.Began);
+            RunFrames(1);
+            Assert.Equal(new[] { SmartController.UNKNOWN_JOYSTICK, SmartController.MOUSE_AND_KEYBOARD }, controllers);
+            Assert.Equal(4, starts);
         }
 
         [Fact]

@@ -611,7 +611,7 @@ namespace BrataDor.Controls
           swipeEnded_ = true;
         }
 
-        EventEndMove(lastTouchPosition_, firstTouchPosition_, startTouchTimer_ - Time.time);
+        EventEndMove(lastTouchPosition_, firstTouchPosition_, Time.time - startTouchTimer_);
       }
     }
 #endregion
@@ -668,7 +668,7 @@ namespace BrataDor.Controls
           EventSwipe(swipeSpeedAverage_);
         }
 
-        EventEndMove(lastTouchPosition_, firstTouchPosition_, startTouchTimer_ - Time.time);
+        EventEndMove(lastTouchPosition_, firstTouchPosition_, Time.time - startTouchTimer_);
       }
     }
 #endregion
@@ -748,7 +748,7 @@ namespace BrataDor.Controls
               EventSwipe(swipeSpeedAverage_);
             }
 
-            EventEndMove(lastTouchPosition_, firstTouchPosition_, startTouchTimer_ - Time.time);
+            EventEndMove(lastTouchPosition_, firstTouchPosition_, Time.time - startTouchTimer_);
             break;
           }
         }
@@ -1094,7 +1094,22 @@ namespace BrataDor.Controls
       ProcessButtonEnter();
       ProcessButtonSpace();
 
-      ProcessTouch(_time);
+      ProcessControllers();
+
+      // A touch or a click takes the input back from a pad; one source drives the swipe at a time.
+      if (Input.touchCount > 0 || Input.GetMouseButtonDown(0)) {
+        ActivateMouseAndKeyboard();
+      }
+
+      if (IsPadActive() || activeControllerType_ != MOUSE_AND_KEYBOARD) {
+        ProcessPad(_time);
+      }
+      else if (Input.touchCount > 0) {
+        ProcessTouch(_time);
+      }
+      else {
+        ProcessMouse(_time);
+      }
     }
 #endregion
   }
