@@ -377,8 +377,8 @@ public class GameTerrainElement : MonoBehaviour
 		float enter;
 
 		// Counts as a hit when the plane lies within _radius either way along the ray cast
-		// opposite to _up.
-		if (plane_.Raycast(ray, out enter) && enter <= _radius && enter >= -_radius)
+		// opposite to _up; a plane behind the origin fails Raycast with a negative enter.
+		if ((plane_.Raycast(ray, out enter) || enter < 0.0f) && enter <= _radius && enter >= -_radius)
 		{
 			return true;
 		}

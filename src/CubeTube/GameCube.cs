@@ -332,7 +332,7 @@ namespace CubeTube
             // The values are read once per restart and cached, so later CrossFade calls don't
             // query the animator each turn.
             int animatorHashCrossFadeStartTime = Animator.StringToHash("CrossFadeStartTime");
-            int animatorHashCrossFadeTurnTime = Animator.StringToHash("CrossFadeStartTime");
+            int animatorHashCrossFadeTurnTime = Animator.StringToHash("CrossFadeTurnTime");
 
             if (animator_ != null) {
                 animatorCrossFadeStartTime_ = animator_.GetFloat(animatorHashCrossFadeStartTime);

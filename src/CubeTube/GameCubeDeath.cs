@@ -16,8 +16,9 @@ namespace CubeTube
         {
             if (_gameCube.activeCubeSkinScript_ != null)
             {
-                // Without an active skin the effect keeps its current transform.
-                transform.position = _gameCube.activeCubeSkinScript_.quadPosition_.position;
+                // Without an active skin the effect keeps its current transform; a skin without a quad
+                // position places it at the skin itself.
+                transform.position = (_gameCube.activeCubeSkinScript_.quadPosition_ != null ? _gameCube.activeCubeSkinScript_.quadPosition_ : _gameCube.activeCubeSkinScript_.transform).position;
                 transform.rotation = _gameCube.activeCubeSkinScript_.trailTarget_.rotation;
             }
 
@@ -43,7 +44,7 @@ namespace CubeTube
         {
             if (_gameCube.activeCubeSkinScript_ != null)
             {
-                transform.position = _gameCube.activeCubeSkinScript_.quadPosition_.position;
+                transform.position = (_gameCube.activeCubeSkinScript_.quadPosition_ != null ? _gameCube.activeCubeSkinScript_.quadPosition_ : _gameCube.activeCubeSkinScript_.transform).position;
                 transform.rotation = _gameCube.activeCubeSkinScript_.trailTarget_.rotation;
             }
 

@@ -178,6 +178,7 @@ namespace CubeTube
 		{
 			// Recording the id means the next random pick will not choose this same set again.
 			_previousColor = id;
+			CurrentColorId = id;
 
 			CancelInvoke("Updating");
 			UpdateColors(id, id, 0);

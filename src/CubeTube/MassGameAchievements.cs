@@ -75,6 +75,7 @@ namespace CubeTube {
             MassGameCustomActions.AddStartSummaryMenuListener(StartSummaryMenu);
             MassGameCustomActions.AddShareListener(EventShare);
             MassGameCustomActions.AddSkinsUnlockedListener(EventSkinsUnlocked);
+            _AddGameCubeListeners(gameCube_);
         }
 
         public static void AddGameCubeListeners (GameCube _gameCube) {

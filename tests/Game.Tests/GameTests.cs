@@ -117,6 +117,7 @@ namespace Game.Tests
             cube_.SetGodMode(true);
             RunUntil(() => cube_.turnsSuccessful_ == 2);
             cube_.SetGodMode(false);
+            cube_.activeCubeSkinScript_.quadPosition_ = null;
             GameCubeDeath fall = cube_.cubeSkinDeathFallScript_;
             RunUntil(() => fall.gameObject.activeSelf, 240);
 
@@ -135,6 +136,24 @@ namespace Game.Tests
             GameScene.Frames(10);
             Assert.Contains(logs_, log => log.Contains("CgkI_leaderboard_best_score"));
             Assert.Contains(logs_, log => log.Contains("CgkI_achievement_oblivion"));
+        }
+
+        [Fact]
+        public void AHitPlacesTheTintedHitEffectAtTheSkinWhenTheSkinHasNoQuadPosition()
+        {
+            StartScene();
+            StartRun();
+            GameCubeSkin skin = cube_.activeCubeSkinScript_;
+            skin.quadPosition_ = null;
+            cube_.StartDead();
+            GameCubeDeath hit = cube_.cubeSkinDeathHitScript_;
+            RunUntil(() => hit.gameObject.activeSelf, 2);
+
+            Assert.Equal(skin.transform.position, hit.transform.position);
+            Assert.Equal(new Color(1f, 0.3f, 0.2f), cube_.gameCubeSkinConfig_.skins[0].cubeDeathHitPrefab_.materials_[0].material_.GetColor("_Light"));
+            RunUntil(() => flow_.GetState() == MenuFlow.State.SUMMARY, 70);
+            Assert.Equal(0, GameSave.GetDieFall());
+            Assert.Equal(1, GameSave.GetDieNumber());
         }
 
         [Fact]
