@@ -222,10 +222,12 @@ public class MoPubBinding
         if (!Validate()) return;
 
         // The plugin call is queued on the Android UI thread, and this method returns before it
-        // runs. The arguments are captured by the lambda.
+        // runs. The arguments and the plugin handle are captured by the lambda, so an Invalidate
+        // in between does not reach the queued call.
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubEnableDebug", enable);
+            plugin.Call("_moPubEnableDebug", enable);
         }));
     }
 
@@ -234,9 +236,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubCreateBanner", bannerType, position, adUnitId);
+            plugin.Call("_moPubCreateBanner", bannerType, position, adUnitId);
         }));
     }
 
@@ -267,9 +270,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubDestroyBanner");
+            plugin.Call("_moPubDestroyBanner");
 
         }));
     }
@@ -279,9 +283,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubShowBanner", shouldShow);
+            plugin.Call("_moPubShowBanner", shouldShow);
         }));
     }
 
@@ -290,9 +295,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubRequestInterstitialAd", adUnitId, keywords);
+            plugin.Call("_moPubRequestInterstitialAd", adUnitId, keywords);
         }));
     }
 
@@ -301,9 +307,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubShowInterstitialAd", adUnitId);
+            plugin.Call("_moPubShowInterstitialAd", adUnitId);
         }));
     }
 
@@ -312,9 +319,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubInitializeRewardedVideo");
+            plugin.Call("_moPubInitializeRewardedVideo");
 
         }));
     }
@@ -324,9 +332,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubRequestRewardedVideo", adUnitId, json);
+            plugin.Call("_moPubRequestRewardedVideo", adUnitId, json);
 
         }));
     }
@@ -336,9 +345,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubShowRewardedVideo", adUnitId);
+            plugin.Call("_moPubShowRewardedVideo", adUnitId);
 
         }));
     }
@@ -352,9 +362,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubOnBackPressed");
+            plugin.Call("_moPubOnBackPressed");
 
         }));
     }
@@ -364,9 +375,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubOnPause");
+            plugin.Call("_moPubOnPause");
 
         }));
     }
@@ -377,9 +389,10 @@ public class MoPubBinding
         if (!Validate()) InitPlugin();
         if (!Validate()) return;
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubOnResume");
+            plugin.Call("_moPubOnResume");
 
         }));
     }
@@ -390,9 +403,10 @@ public class MoPubBinding
         if (!Validate()) return;
 
 
+        AndroidJavaObject plugin = androidMopubPlugin_;
         activityContext_.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            androidMopubPlugin_.Call("_moPubOnDestroy");
+            plugin.Call("_moPubOnDestroy");
 
         }));
     }
