@@ -37,7 +37,7 @@ public class GameCamera : MonoBehaviour {
 	private Vector3 leftCenterLeftDown_ = Vector3.zero;
 	private Vector3 center_ = Vector3.zero;
 
-	private Vector3 previousTargetViewportPosition_ = Vector3.zero;
+	private Vector3 previousTargetPosition_ = Vector3.zero;
 	private Vector3 previousGameCameraPosition_ = Vector3.zero;
 
 	// Use this for initialization
@@ -78,15 +78,15 @@ public class GameCamera : MonoBehaviour {
 
 	public void RestartMenuCamera()
 	{
-		previousTargetViewportPosition_ = Vector3.zero;
+		previousTargetPosition_ = Vector3.zero;
 		// The x offset restarts at zero, while height and depth come from the game offsets.
-		previousGameCameraPosition_ = previousTargetViewportPosition_ + Vector3.forward * gameCameraPosition_.z + Vector3.up * gameCameraPosition_.y;
+		previousGameCameraPosition_ = previousTargetPosition_ + Vector3.forward * gameCameraPosition_.z + Vector3.up * gameCameraPosition_.y;
 		currentCameraRight_ = 0.0f;
 
-		Vector3 v = Vector3.zero;
-		v.y = target_.radius_;
+		Vector3 radiusOffset = Vector3.zero;
+		radiusOffset.y = target_.radius_;
 		// Lifts the menu view by the cube's radius.
-		transform.position = v + menuCameraPosition_;
+		transform.position = radiusOffset + menuCameraPosition_;
 		transform.eulerAngles = menuCameraRotationAngles_;
 
 		if (backgroundAmbient_ != null && backgroundAmbientMenuPosition_ != null) {
@@ -105,55 +105,53 @@ public class GameCamera : MonoBehaviour {
 	private Vector3 GetGameCameraPosition(float _time)
 	{
 
-		Vector3 v;
+		Vector3 cameraPosition;
 		Vector3 targetPosition = target_.GetCameraTargetPosition();
 		Vector3 playerDirection = target_.GetCameraMoveDirection();
 
 
 
 		Vector3 targetViewportPosition = gameCamera_.WorldToViewportPoint(targetPosition);
-		Vector3 maVector3 = targetPosition;
-		// This stores the target's world position, not a viewport point, so the difference is
-		// world movement since the last call.
-		Vector3 vector3 = maVector3 - previousTargetViewportPosition_;
-		previousTargetViewportPosition_ = maVector3;
+		// The difference is the target's world movement since the last call.
+		Vector3 targetMove = targetPosition - previousTargetPosition_;
+		previousTargetPosition_ = targetPosition;
 
 		Vector3 moveTarget = Vector3.zero;
 
-		float movevecX = playerDirection.x;
-		float movevecZ  = playerDirection.z;
+		float moveDirectionX = playerDirection.x;
+		float moveDirectionZ  = playerDirection.z;
 		// With zero time there is no velocity, so the camera does not pan.
 		if (_time > 0.0f) {
-			moveTarget = vector3 / _time;
-			float mamuz = 0.0f;
-			float rx = 0.0f;
-		GameTerrain.TerrainType t = target_.gameTerrain_.GetCurrentTerrainRingType(target_.ringPosition_);
-			switch(t) {
+			moveTarget = targetMove / _time;
+			float sideSign = 0.0f;
+			float depthSign = 0.0f;
+		GameTerrain.TerrainType terrainType = target_.gameTerrain_.GetCurrentTerrainRingType(target_.ringPosition_);
+			switch(terrainType) {
 				case GameTerrain.TerrainType.FORWARD_RIGHT:
 				case GameTerrain.TerrainType.FORWARD_RIGHT_DOWN:
 				case GameTerrain.TerrainType.FORWARD_RIGHT_UP:
 				// 0.01 is a dead zone, so tiny direction noise does not count as movement.
-				if (movevecX < -0.01f) {
-					mamuz = 1.0f;
-				} else if (movevecX > 0.01f) {
-					mamuz = -1.0f;
-				} else if (movevecZ < -0.01f) {
-					rx = -1.0f;
-				} else if (movevecZ > 0.01f) {
-					rx = 1.0f;
+				if (moveDirectionX < -0.01f) {
+					sideSign = 1.0f;
+				} else if (moveDirectionX > 0.01f) {
+					sideSign = -1.0f;
+				} else if (moveDirectionZ < -0.01f) {
+					depthSign = -1.0f;
+				} else if (moveDirectionZ > 0.01f) {
+					depthSign = 1.0f;
 				}
 				break;
 			case GameTerrain.TerrainType.FORWARD_LEFT:
 			case GameTerrain.TerrainType.FORWARD_LEFT_DOWN:
 			case GameTerrain.TerrainType.FORWARD_LEFT_UP:
-				if (movevecX < -0.01f) {
-					mamuz = -1.0f;
-				} else if (movevecX > 0.01f) {
-					mamuz = 1.0f;
-				} else if (movevecZ < -0.01f) {
-					rx = 1.0f;
-				} else if (movevecZ > 0.01f) {
-					rx = -1.0f;
+				if (moveDirectionX < -0.01f) {
+					sideSign = -1.0f;
+				} else if (moveDirectionX > 0.01f) {
+					sideSign = 1.0f;
+				} else if (moveDirectionZ < -0.01f) {
+					depthSign = 1.0f;
+				} else if (moveDirectionZ > 0.01f) {
+					depthSign = -1.0f;
 				}
 				break;
 			case GameTerrain.TerrainType.TURN_RIGHT:
@@ -164,77 +162,68 @@ public class GameCamera : MonoBehaviour {
 
 			// On curved segments, depth movement adds 200 units per second sideways. At _time 0.02
 			// that is 4.
-			if (rx > 0.0f) {
+			if (depthSign > 0.0f) {
 				moveTarget.x += _time * 200;
-				movevecX = 1.0f;
-			} else if (rx < 0.0f) {
+				moveDirectionX = 1.0f;
+			} else if (depthSign < 0.0f) {
 				moveTarget.x -= _time * 200;
-				movevecX = -1.0f;
+				moveDirectionX = -1.0f;
 			}
 
 		}
 
-		v = previousGameCameraPosition_;
-		v.y = target_.terrainPosition_.y + gameCameraPosition_.y;
-		v.z = target_.terrainPosition_.z + gameCameraPosition_.z;
+		cameraPosition = previousGameCameraPosition_;
+		cameraPosition.y = target_.terrainPosition_.y + gameCameraPosition_.y;
+		cameraPosition.z = target_.terrainPosition_.z + gameCameraPosition_.z;
 
 
-		if (movevecX > 0.01f) {
+		if (moveDirectionX > 0.01f) {
 			// Pans only past the band's inner edge. With edges 0.7 and 0.9 and the cube at 0.8,
 			// the factor is 0.5.
 			if (targetViewportPosition.x > rightCenterLeftDown_.x) {
-				float mamuz = 1.0f * (targetViewportPosition.x - rightCenterLeftDown_.x) / (rightCenterRightUp_.x - rightCenterLeftDown_.x);
-				float r = mamuz * moveTarget.x;
-				v.x += r * _time;
+				float panFactor = 1.0f * (targetViewportPosition.x - rightCenterLeftDown_.x) / (rightCenterRightUp_.x - rightCenterLeftDown_.x);
+				float pan = panFactor * moveTarget.x;
+				cameraPosition.x += pan * _time;
 			}
-		} else if (movevecX < -0.01f) {
+		} else if (moveDirectionX < -0.01f) {
 			if (targetViewportPosition.x < leftCenterRightUp_.x) {
 				// Mirrors the right side: the factor grows from 0 at the inner edge as the cube
 				// moves further left.
-				float mamuz = -1.0f * (targetViewportPosition.x - leftCenterRightUp_.x)/(leftCenterRightUp_.x - leftCenterLeftDown_.x);
-				float r = mamuz * moveTarget.x;
-				v.x += r * _time;
+				float panFactor = -1.0f * (targetViewportPosition.x - leftCenterRightUp_.x)/(leftCenterRightUp_.x - leftCenterLeftDown_.x);
+				float pan = panFactor * moveTarget.x;
+				cameraPosition.x += pan * _time;
 			}
 		}
 
 
 
-		previousGameCameraPosition_ = v;
+		previousGameCameraPosition_ = cameraPosition;
 
-		return v;
+		return cameraPosition;
 	}
 	
 	public void UpdateCamera (float _time) {
-		Quaternion rotationQuaternion = Quaternion.identity;
-		
-		Quaternion cameraRotationY = rotationQuaternion;
-		Quaternion cameraRotationX = rotationQuaternion;
-		
-		// All rotations are identity, so these are the world axes.
-		Vector3 v3Forward = cameraRotationX * cameraRotationY * Vector3.forward;
-		Vector3 v3Up = cameraRotationX * cameraRotationY * Vector3.up;
-		Vector3 v3Right = cameraRotationX * cameraRotationY * Vector3.right;
-		
-		Vector3 v3RingPosition = target_.terrainPosition_;
+		Quaternion cameraRotationY = Quaternion.identity;
+		Quaternion cameraRotationX = Quaternion.identity;
 		
 		Vector3 cameraPosition = GetGameCameraPosition(_time);
 		
-		Vector3 maVector3 = target_.transform.position;
+		Vector3 targetPosition = target_.transform.position;
 		
-		Vector3 vecACmera = transform.position - maVector3;
-		Vector3 vvvv = cameraPosition - maVector3;
+		Vector3 cameraOffset = transform.position - targetPosition;
+		Vector3 goalOffset = cameraPosition - targetPosition;
 		
 		// Slerp with 0.97 moves the offset around the cube most of the way to the goal on each
 		// call. The smoothing therefore depends on how often this is called.
-		vvvv = Vector3.Slerp (vecACmera, vvvv, 0.97f);
-		transform.position = maVector3 + vvvv;
+		goalOffset = Vector3.Slerp (cameraOffset, goalOffset, 0.97f);
+		transform.position = targetPosition + goalOffset;
 		
 		
 		
 		
-		Quaternion rotat = cameraRotationX * cameraRotationY * Quaternion.Euler (gameCameraRotationAngles_);
-		rotat = Quaternion.Slerp (transform.rotation, rotat, 0.97f);
-		transform.rotation = rotat;
+		Quaternion rotation = cameraRotationX * cameraRotationY * Quaternion.Euler (gameCameraRotationAngles_);
+		rotation = Quaternion.Slerp (transform.rotation, rotation, 0.97f);
+		transform.rotation = rotation;
 		return;
 	}
 
@@ -243,14 +232,12 @@ public class GameCamera : MonoBehaviour {
 		
 	public void UpdateCameraMenuStart(float _percent)	
 	{
-		Quaternion rotationQuaternion = Quaternion.identity;
+			Quaternion cameraRotationY = Quaternion.identity;
+			Quaternion cameraRotationX = Quaternion.identity;
 
-			Quaternion cameraRotationY = rotationQuaternion;
-			Quaternion cameraRotationX = rotationQuaternion;
-
+			// Both rotations are identity, so these are the world axes.
 			Vector3 v3Forward = cameraRotationX * cameraRotationY * Vector3.forward;
 			Vector3 v3Up = cameraRotationX * cameraRotationY * Vector3.up;
-			Vector3 v3Right = cameraRotationX * cameraRotationY * Vector3.right;
 
 		Vector3 v3RingPosition = target_.terrainPosition_;
 
@@ -260,18 +247,18 @@ public class GameCamera : MonoBehaviour {
 
 
 		{
-			Vector3 vec = v3RingPosition + v3Forward * (menuCameraPosition_.z - MainMenu.startSkinPosition_.z) + v3Up * menuCameraPosition_.y;
+			Vector3 menuPosition = v3RingPosition + v3Forward * (menuCameraPosition_.z - MainMenu.startSkinPosition_.z) + v3Up * menuCameraPosition_.y;
 
 
-			Quaternion v0 = cameraRotationX * cameraRotationY * Quaternion.Euler(menuCameraRotationAngles_);
+			Quaternion menuRotation = cameraRotationX * cameraRotationY * Quaternion.Euler(menuCameraRotationAngles_);
 
-			Quaternion rotat = cameraRotationX * cameraRotationY * Quaternion.Euler(gameCameraRotationAngles_);
+			Quaternion gameRotation = cameraRotationX * cameraRotationY * Quaternion.Euler(gameCameraRotationAngles_);
 		
 			// Lerp and Slerp clamp _percent to [0,1], so 0 gives the menu view and 1 the game
 			// view.
-			transform.position = Vector3.Lerp (vec, cameraPosition, _percent);
+			transform.position = Vector3.Lerp (menuPosition, cameraPosition, _percent);
 
-			transform.rotation = Quaternion.Slerp (v0, rotat, _percent);
+			transform.rotation = Quaternion.Slerp (menuRotation, gameRotation, _percent);
 		}
 
 		if (backgroundAmbient_ != null && backgroundAmbientGamePosition_ != null && backgroundAmbientMenuPosition_ != null) {
