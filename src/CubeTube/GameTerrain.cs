@@ -315,7 +315,7 @@ namespace CubeTube
 			currentRandomAngle_ = 0f; 
 			currentRandomAngleTarget_ = 0f;
 			// Even chance of starting on a left or a right straight.
-			if(UnityEngine.Random.Range(0, animatingTerrainElementsCountMax_) < 500)
+			if(UnityEngine.Random.Range(0, 1000) < 500)
 			{
 				currentRandomType_ = GameTerrain.TerrainType.FORWARD_LEFT;
 				isStartTerrainRight_ = false;
@@ -340,7 +340,7 @@ namespace CubeTube
 			currentConfigStartPosition_ = 0;
 
 			// BEGIN
-			startPosition_ = TERRAIN_WIDTH * ((float)TERRAIN_MENU_RING_NUMBER + 0.5f);
+			startPosition_ = TERRAIN_WIDTH * (TERRAIN_MENU_RING_NUMBER + 0.5f);
 			previousTerrainPositionEnd_ = Vector3.zero;
 			previousTerrainPositionEnd_ .z -= startPosition_;
 			currentRandomTypeStartPosition_ = previousTerrainPositionEnd_;
@@ -404,7 +404,7 @@ namespace CubeTube
 						// previous straight. It moves forward by half the new width and sideways
 						// by half the old width. With an old width of 3 and a new width of 4, that
 						// is 4 units forward and 3 units sideways.
-						gameTerrain.positionStart_ += verticalVector * (((float)currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVector * (((float)previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
+						gameTerrain.positionStart_ += verticalVector * ((currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVector * ((previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
 						gameTerrain.positionEnd_ = gameTerrain.positionStart_;
 						// Rotate terrain
 						Quaternion rotation = Quaternion.Euler (0f, -90f, 0f);
@@ -426,7 +426,7 @@ namespace CubeTube
 						verticalVector = verticalVector.normalized;
 						Vector3 horizontalVector = previousTerrainRotationEnd_ * Vector3.right;
 						// Mirror of the left turn: the sideways shift is negated.
-						gameTerrain.positionStart_ += verticalVector * (((float)currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVector * (-((float)previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
+						gameTerrain.positionStart_ += verticalVector * ((currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVector * (-(previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
 						gameTerrain.positionEnd_ = gameTerrain.positionStart_;
 						// Rotate terrain
 						Quaternion rotation = Quaternion.Euler (0f, 90f, 0f);
@@ -447,7 +447,7 @@ namespace CubeTube
 						}
 
 						// Choose family
-						if (UnityEngine.Random.Range(0, animatingTerrainElementsCountMax_) < 500) {
+						if (UnityEngine.Random.Range(0, 1000) < 500) {
 							currentRandomType_ = TerrainType.FORWARD_LEFT_DOWN;
 						} else {
 							currentRandomType_ = TerrainType.FORWARD_RIGHT_DOWN;
@@ -493,14 +493,12 @@ namespace CubeTube
 					case TerrainType.FORWARD_LEFT:
 					case TerrainType.FORWARD_LEFT_DOWN:
 					case TerrainType.FORWARD_LEFT_UP:
-						Vector3 verticalVectorL = previousTerrainRotationEnd_ * Vector3.forward;
 						currentRandomTypeLength_ = currentElement.length_;
 						currentRandomWidth_ = previousRandomWidth_;
 						break;
 					case TerrainType.FORWARD_RIGHT:
 					case TerrainType.FORWARD_RIGHT_DOWN:
 					case TerrainType.FORWARD_RIGHT_UP:
-						Vector3 verticalVectorR = previousTerrainRotationEnd_ * Vector3.forward;
 						currentRandomTypeLength_ = currentElement.length_;
 						currentRandomWidth_ = previousRandomWidth_;
 						break;
@@ -514,7 +512,7 @@ namespace CubeTube
 						verticalVectorTL.y = 0f;
 						verticalVectorTL = verticalVectorTL.normalized;
 						Vector3 horizontalVectorTL = previousTerrainRotationEnd_ * Vector3.right;
-						gameTerrain.positionStart_ += verticalVectorTL * (((float)currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVectorTL * (((float)previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
+						gameTerrain.positionStart_ += verticalVectorTL * ((currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVectorTL * ((previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
 						gameTerrain.positionEnd_ = gameTerrain.positionStart_;
 						// Rotate terrain
 						Quaternion rotationTL = Quaternion.Euler (0f, -90f, 0f);
@@ -531,7 +529,7 @@ namespace CubeTube
 						verticalVectorTR.y = 0f;
 						verticalVectorTR = verticalVectorTR.normalized;
 						Vector3 horizontalVectorTR = previousTerrainRotationEnd_ * Vector3.right;
-						gameTerrain.positionStart_ += verticalVectorTR * (((float)currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVectorTR * (-((float)previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
+						gameTerrain.positionStart_ += verticalVectorTR * ((currentRandomWidth_ * TERRAIN_WIDTH) * 0.5f) + horizontalVectorTR * (-(previousRandomWidth_ * TERRAIN_WIDTH) * 0.5f);
 						gameTerrain.positionEnd_ = gameTerrain.positionStart_;
 						// Rotate terrain
 						Quaternion rotationTR = Quaternion.Euler (0f, 90f, 0f);
@@ -610,24 +608,20 @@ namespace CubeTube
 				// current1 = 1 - 4.5/10 = 0.55, which gives -4 * 0.55 * (-0.45) * 30 = 29.7. The +
 				// 0.5 samples the middle of each element.
 				float length1 = currentRandomTypeLength_ * 3f;
-				float current1 = 1f - ((float)(currentRandomTypeRemaining_ + 0.5f) / (float)currentRandomTypeLength_);
+				float current1 = 1f - ((currentRandomTypeRemaining_ + 0.5f) / currentRandomTypeLength_);
 				float rotationVal1 = -4 * current1 * (current1 - 1) * length1;
 				Vector3 forwardCurrentStart1 = currentRandomStartRotation_ * Vector3.forward;
 				// Picks the rotation axis from the quadrant of the run's start heading. Mostly +z
 				// or -z headings pitch about X, with opposite signs. Mostly -x or +x headings
 				// rotate about Z.
 				if (forwardCurrentStart1.z > forwardCurrentStart1.x && forwardCurrentStart1.z > -forwardCurrentStart1.x) {
-					Quaternion rotation = Quaternion.Euler (rotationVal1, 0, 0);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (rotationVal1, 0, 0);
 				} else if (forwardCurrentStart1.z < forwardCurrentStart1.x && forwardCurrentStart1.z < -forwardCurrentStart1.x) {
-					Quaternion rotation = Quaternion.Euler (-rotationVal1, 0, 0);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (-rotationVal1, 0, 0);
 				} else if (forwardCurrentStart1.z > forwardCurrentStart1.x && forwardCurrentStart1.z < -forwardCurrentStart1.x) {
-					Quaternion rotation = Quaternion.Euler (0, 0, rotationVal1);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (0, 0, rotationVal1);
 				} else {
-					Quaternion rotation = Quaternion.Euler (0, 0, -rotationVal1);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (0, 0, -rotationVal1);
 				}
 				// The rotation is applied to the run's start rotation and not to the previous
 				// element's end rotation, so the curve is absolute for the whole run and does not
@@ -639,22 +633,18 @@ namespace CubeTube
 			case TerrainType.FORWARD_RIGHT_UP:
 			case TerrainType.FORWARD_LEFT_UP:
 				float length2 = currentRandomTypeLength_ * 3f;
-				float current2 = 1f - ((float)(currentRandomTypeRemaining_ + 0.5f) / (float)currentRandomTypeLength_);
+				float current2 = 1f - ((currentRandomTypeRemaining_ + 0.5f) / currentRandomTypeLength_);
 				// Same parabola as the down slope with the sign reversed.
 				float rotationVal2 = 4 * current2 * (current2 - 1) * length2;
 				Vector3 forwardCurrentStart2 = currentRandomStartRotation_ * Vector3.forward;
 				if (forwardCurrentStart2.z > forwardCurrentStart2.x && forwardCurrentStart2.z > -forwardCurrentStart2.x) {
-					Quaternion rotation = Quaternion.Euler (rotationVal2, 0, 0);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (rotationVal2, 0, 0);
 				} else if (forwardCurrentStart2.z < forwardCurrentStart2.x && forwardCurrentStart2.z < -forwardCurrentStart2.x) {
-					Quaternion rotation = Quaternion.Euler (-rotationVal2, 0, 0);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (-rotationVal2, 0, 0);
 				} else if (forwardCurrentStart2.z > forwardCurrentStart2.x && forwardCurrentStart2.z < -forwardCurrentStart2.x) {
-					Quaternion rotation = Quaternion.Euler (0, 0, rotationVal2);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (0, 0, rotationVal2);
 				} else {
-					Quaternion rotation = Quaternion.Euler (0, 0, -rotationVal2);
-					modifier2 = rotation;
+					modifier2 = Quaternion.Euler (0, 0, -rotationVal2);
 				}
 				gameTerrain.rotationEnd_ = modifier2 * currentRandomStartRotation_;
 				Vector3 forward2 = gameTerrain.rotationEnd_ * Vector3.forward * TERRAIN_WIDTH;
@@ -792,7 +782,7 @@ namespace CubeTube
 
 		private Vector3 GetPositionInRing (TerrainRingElement _gameTerrain, Vector3 _position)
 		{
-			Vector3 positionInt = Vector3.zero;
+			Vector3 positionInRing = Vector3.zero;
 			
 			Vector3 ring_start_end = _gameTerrain.positionEnd_ - _gameTerrain.positionStart_;
 			Vector3 ring_vector_right = _gameTerrain.rotationEnd_ * Vector3.right;
@@ -813,16 +803,16 @@ namespace CubeTube
 			// at its end) and beta is the sideways offset in world units, since the right vector
 			// has unit length. The denominator is zero when start and end coincide in XZ, or when
 			// the segment runs parallel to the right vector.
-			float wardenominator = (ring_start_end_X * ring_vector_right_Z - ring_vector_right_X * ring_start_end_Z);
-			float wardenumerator1 = (position_start_X * ring_vector_right_Z - ring_vector_right_X * position_start_Z);
-			float wardenumerator2 = (ring_start_end_X * position_start_Z - position_start_X * ring_start_end_Z);
+			float denominator = (ring_start_end_X * ring_vector_right_Z - ring_vector_right_X * ring_start_end_Z);
+			float numeratorAlpha = (position_start_X * ring_vector_right_Z - ring_vector_right_X * position_start_Z);
+			float numeratorBeta = (ring_start_end_X * position_start_Z - position_start_X * ring_start_end_Z);
 			
-			alpha = wardenumerator1 / wardenominator;
-			beta = wardenumerator2 / wardenominator;
+			alpha = numeratorAlpha / denominator;
+			beta = numeratorBeta / denominator;
 			
-			positionInt.x = alpha;
-			positionInt.y = beta;
-			return positionInt;
+			positionInRing.x = alpha;
+			positionInRing.y = beta;
+			return positionInRing;
 		}
 		
 		public void MoveForward (GameCube _gameCube, float _moveForward, float _time)
@@ -940,7 +930,7 @@ namespace CubeTube
 			}
 			
 			float itsLowerCorner = 0f;
-			float sizey = (float)gameTerrain.width_ * TERRAIN_WIDTH * 0.5f;
+			float sizey = gameTerrain.width_ * TERRAIN_WIDTH * 0.5f;
 			Vector3 position = GetPositionInRing (gameTerrain, _gameCube.terrainPosition_);
 			
 			// Surface height is interpolated linearly along the element with alpha.
