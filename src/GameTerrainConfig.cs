@@ -256,20 +256,20 @@ public class GameTerrainConfig : MonoBehaviour
 
 		if (_isCollectable)
 		{
-			// Despite its name, noZero is true when the list holds any negative value. Without
-			// one, a random entry is chosen and a 0 means no collectable.
-			bool noZero = false;
+			// Without a negative value in the list, a random entry is chosen and a 0 means no
+			// collectable.
+			bool hasNegative = false;
 			
 			for (int i = 0; i < difficultyConfig[distanceIndex].difficulty.Length; i++)
 			{
 				if (difficultyConfig[distanceIndex].difficulty[i] < 0)
 				{
-					noZero = true;
+					hasNegative = true;
 					break;
 				}
 			}
 			
-			if (!noZero)
+			if (!hasNegative)
 			{
 				rndType = UnityEngine.Random.Range(0, difficultyConfig[distanceIndex].difficulty.Length);
 				

@@ -164,14 +164,14 @@ namespace CubeTube
                 particles_[i] = pc;
             }
 
-            bool siguiente = true;
+            bool trailReplaced = true;
             int index = -1;
 
             // Finds and replaces one expired trail per pass, rescanning from the start until none
             // is left.
-            while (siguiente)
+            while (trailReplaced)
             {
-                siguiente = false;
+                trailReplaced = false;
 
                 index = -1;
                 for (int i = 0; i < particles_.Count; i++)
@@ -188,7 +188,7 @@ namespace CubeTube
 
                 if (index >= 0)
                 {
-                    siguiente = true;
+                    trailReplaced = true;
 
                     ParticleConfig pc = particles_[index];
 
