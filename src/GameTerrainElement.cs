@@ -185,7 +185,7 @@ public class GameTerrainElement : MonoBehaviour
 			case AnimationState.SHOW_RUN:
 				// Eases from 0 to 1 over the run time; at 1 the tile sits at its place at full
 				// scale, and past the run time SmoothStep clamps at 1.
-				float timeSpeed = Mathf.SmoothStep(0.0f, 1.0f, 1.0f * timer_ / animationStateRunTime_);
+				float timeSpeed = Mathf.SmoothStep(0.0f, 1.0f, timer_ / animationStateRunTime_);
 				transform.position = meshLocalPosition_ + animationStateVector_ * (1.0f - timeSpeed);
 				meshFilter2Transform_.localScale = Vector3.one * timeSpeed;
 				
@@ -213,7 +213,7 @@ public class GameTerrainElement : MonoBehaviour
 				
 				// Reversed easing: the scale falls from 1 to 0 while the offset grows to the full
 				// animationStateVector_.
-				float timeSpeed2 = Mathf.SmoothStep(1.0f, 0.0f, 1.0f * timer_ / animationStateRunTime_);
+				float timeSpeed2 = Mathf.SmoothStep(1.0f, 0.0f, timer_ / animationStateRunTime_);
 				transform.position = meshLocalPosition_ + animationStateVector_ * (1.0f - timeSpeed2);
 				meshFilter2Transform_.localScale = Vector3.one * timeSpeed2;
 
@@ -330,8 +330,6 @@ public class GameTerrainElement : MonoBehaviour
 
 		meshLocalPosition_ = position;
 
-		float tempScale = 1.0f;
-
 		timer_ = 0;
 		mustDelete_ = false;
 
@@ -349,8 +347,6 @@ public class GameTerrainElement : MonoBehaviour
 			animationState_ = AnimationState.SHOW_WAIT;
 			animationStateWaitTime_ = UnityEngine.Random.Range(0.0f, 0.3f);
 			animationStateRunTime_ = UnityEngine.Random.Range(0.25f, 0.5f);
-
-			tempScale = 0.0f;
 
 			animationStateVector_.x = 0.0f;
 			// Starts 2 to 4 tile sizes below its place at scale zero, waits up to 0.3 s, then

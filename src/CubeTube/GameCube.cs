@@ -359,14 +359,14 @@ namespace CubeTube
             collidingWithTerrain_ = false;
 
             // Rounds to closest incremental position along the z-axis.
-            float startPosition_ = gameTerrain_.startPosition_;
+            float startPosition = gameTerrain_.startPosition_;
             // Splits the start z into a ring index and an offset inside the ring, with rings two
-            // units long. Example: startPosition_ 0 and z 10 give ring 5 and offset 0; a sum of 11
+            // units long. Example: startPosition 0 and z 10 give ring 5 and offset 0; a sum of 11
             // gives ring 5 and offset 1.
-            ringPosition_ = (int)((startPosition_+_startPosition.z) / 2);
+            ringPosition_ = (int)((startPosition+_startPosition.z) / 2);
             // The remainder stays in [0, 2) for non-negative sums, because the int cast truncates
             // toward zero. A negative sum gives a negative offset.
-            positionInRing_.z = (startPosition_+_startPosition.z) - ringPosition_ * 2;
+            positionInRing_.z = (startPosition+_startPosition.z) - ringPosition_ * 2;
 
             positionInRing_.x = _startPosition.x;
             positionInRing_.y = _startPosition.y;
@@ -619,14 +619,11 @@ namespace CubeTube
                 case State.ALIVE :
                     runMove( _time );
 
-                    // Always Forward.
-                    float speedForward = FORWARD_SPEED;
-
                     // Apply gravity.
                     speedDown_ += GRAVITY_ACCELERATION * _time;
 
-                    // Move forward along the level.
-                    gameTerrain_.MoveForward( this, speedForward, _time );
+                    // Move forward along the level, always at full speed.
+                    gameTerrain_.MoveForward( this, FORWARD_SPEED, _time );
 
                     // Update rotation and move direction.
                     runRotation( _time );
@@ -659,14 +656,11 @@ namespace CubeTube
                 //
 
                 case State.FALLING :
-                    // Always Forward.
-                    float speedForward2 = FORWARD_SPEED;
-
                     // Apply gravity.
                     speedDown_ += GRAVITY_ACCELERATION * _time;
 
-                    // Move forward along the level.
-                    gameTerrain_.MoveForward( this, speedForward2, _time );
+                    // Move forward along the level, always at full speed.
+                    gameTerrain_.MoveForward( this, FORWARD_SPEED, _time );
 
                     // Any positive time in FALLING ends it on the next frame. The death type is
                     // set to FALL just before StartDead so the fall effect is chosen.

@@ -599,7 +599,7 @@ namespace BrataDor.Controls
             swipeSpeedAverage_ += swipeSpeed_[i];
           }
 
-          swipeSpeedAverage_ /= (float) swipeSpeedNumber_;
+          swipeSpeedAverage_ /= swipeSpeedNumber_;
         }
 
         EventMove(lastTouchPosition_ - previousTouchPosition_, lastTouchPosition_ - firstTouchPosition_);
@@ -655,7 +655,7 @@ namespace BrataDor.Controls
             swipeSpeedAverage_ += swipeSpeed_[i];
           }
 
-          swipeSpeedAverage_ /= (float) swipeSpeedNumber_;
+          swipeSpeedAverage_ /= swipeSpeedNumber_;
         }
 
         EventMove(lastTouchPosition_ - previousTouchPosition_, lastTouchPosition_ - firstTouchPosition_);
@@ -730,7 +730,7 @@ namespace BrataDor.Controls
                 swipeSpeedAverage_ += swipeSpeed_[j];
               }
 
-              swipeSpeedAverage_ /= (float) swipeSpeedNumber_;
+              swipeSpeedAverage_ /= swipeSpeedNumber_;
             }
 
             EventMove(lastTouchPosition_ - previousTouchPosition_, lastTouchPosition_ - firstTouchPosition_);
@@ -792,56 +792,56 @@ namespace BrataDor.Controls
         if (gyro.enabled) {
           string logs = string.Empty;
 
-          Vector3 vector3 = gyro.gravity;
+          Vector3 gravity = gyro.gravity;
           int number = 0;
-          logs += TestGyro(vector3.x, vector3.y, vector3.z + 1, number ++);
-          logs += TestGyro(vector3.x, vector3.y, -(vector3.z + 1), number ++);
-          logs += TestGyro(-vector3.x, vector3.y, vector3.z + 1, number ++);
-          logs += TestGyro(-vector3.x, vector3.y, -(vector3.z + 1), number ++);
-          logs += TestGyro(vector3.x, -vector3.y, vector3.z + 1, number ++);
-          logs += TestGyro(vector3.x, -vector3.y, -(vector3.z + 1), number ++);
-          logs += TestGyro(-vector3.x, -vector3.y, vector3.z + 1, number ++);
-          logs += TestGyro(-vector3.x, -vector3.y, -(vector3.z + 1), number ++);
-          logs += TestGyro(vector3.y, vector3.x, vector3.z + 1, number ++);
-          logs += TestGyro(vector3.y, vector3.x, -(vector3.z + 1), number ++);
-          logs += TestGyro(-vector3.y, vector3.x, vector3.z + 1, number ++);
-          logs += TestGyro(-vector3.y, vector3.x, -(vector3.z + 1), number ++);
-          logs += TestGyro(vector3.y, -vector3.x, vector3.z + 1, number ++);
-          logs += TestGyro(vector3.y, -vector3.x, -(vector3.z + 1), number ++);
-          logs += TestGyro(-vector3.y, -vector3.x, vector3.z + 1, number ++);
-          logs += TestGyro(-vector3.y, -vector3.x, -(vector3.z + 1), number ++);
-          logs += TestGyro(vector3.x, vector3.z + 1, vector3.y, number ++);
-          logs += TestGyro(vector3.x, -(vector3.z + 1), vector3.y, number ++);
-          logs += TestGyro(-vector3.x, vector3.z + 1, vector3.y, number ++);
-          logs += TestGyro(-vector3.x, -(vector3.z + 1), vector3.y, number ++);
-          logs += TestGyro(vector3.x, vector3.z + 1, -vector3.y, number ++);
-          logs += TestGyro(vector3.x, -(vector3.z + 1), -vector3.y, number ++);
-          logs += TestGyro(-vector3.x, vector3.z + 1, -vector3.y, number ++);
-          logs += TestGyro(-vector3.x, -(vector3.z + 1), -vector3.y, number ++);
-          logs += TestGyro(vector3.y, vector3.z + 1, vector3.x, number ++);
-          logs += TestGyro(vector3.y, -(vector3.z + 1), vector3.x, number ++);
-          logs += TestGyro(-vector3.y, vector3.z + 1, vector3.x, number ++);
-          logs += TestGyro(-vector3.y, -(vector3.z + 1), vector3.x, number ++);
-          logs += TestGyro(vector3.y, vector3.z + 1, -vector3.x, number ++);
-          logs += TestGyro(vector3.y, -(vector3.z + 1), -vector3.x, number ++);
-          logs += TestGyro(-vector3.y, vector3.z + 1, -vector3.x, number ++);
-          logs += TestGyro(-vector3.y, -(vector3.z + 1), -vector3.x, number ++);
-          logs += TestGyro(vector3.z + 1, vector3.x, vector3.y, number ++);
-          logs += TestGyro(-(vector3.z + 1), vector3.x, vector3.y, number ++);
-          logs += TestGyro(vector3.z + 1, -vector3.x, vector3.y, number ++);
-          logs += TestGyro(-(vector3.z + 1), -vector3.x, vector3.y, number ++);
-          logs += TestGyro(vector3.z + 1, vector3.x, -vector3.y, number ++);
-          logs += TestGyro(-(vector3.z + 1), vector3.x, -vector3.y, number ++);
-          logs += TestGyro(vector3.z + 1, -vector3.x, -vector3.y, number ++);
-          logs += TestGyro(-(vector3.z + 1), -vector3.x, -vector3.y, number ++);
-          logs += TestGyro(vector3.z + 1, vector3.y, vector3.x, number ++);
-          logs += TestGyro(-(vector3.z + 1), vector3.y, vector3.x, number ++);
-          logs += TestGyro(vector3.z + 1, -vector3.y, vector3.x, number ++);
-          logs += TestGyro(-(vector3.z + 1), -vector3.y, vector3.x, number ++);
-          logs += TestGyro(vector3.z + 1, vector3.y, -vector3.x, number ++);
-          logs += TestGyro(-(vector3.z + 1), vector3.y, -vector3.x, number ++);
-          logs += TestGyro(vector3.z + 1, -vector3.y, -vector3.x, number ++);
-          logs += TestGyro(-(vector3.z + 1), -vector3.y, -vector3.x, number ++);
+          logs += TestGyro(gravity.x, gravity.y, gravity.z + 1, number ++);
+          logs += TestGyro(gravity.x, gravity.y, -(gravity.z + 1), number ++);
+          logs += TestGyro(-gravity.x, gravity.y, gravity.z + 1, number ++);
+          logs += TestGyro(-gravity.x, gravity.y, -(gravity.z + 1), number ++);
+          logs += TestGyro(gravity.x, -gravity.y, gravity.z + 1, number ++);
+          logs += TestGyro(gravity.x, -gravity.y, -(gravity.z + 1), number ++);
+          logs += TestGyro(-gravity.x, -gravity.y, gravity.z + 1, number ++);
+          logs += TestGyro(-gravity.x, -gravity.y, -(gravity.z + 1), number ++);
+          logs += TestGyro(gravity.y, gravity.x, gravity.z + 1, number ++);
+          logs += TestGyro(gravity.y, gravity.x, -(gravity.z + 1), number ++);
+          logs += TestGyro(-gravity.y, gravity.x, gravity.z + 1, number ++);
+          logs += TestGyro(-gravity.y, gravity.x, -(gravity.z + 1), number ++);
+          logs += TestGyro(gravity.y, -gravity.x, gravity.z + 1, number ++);
+          logs += TestGyro(gravity.y, -gravity.x, -(gravity.z + 1), number ++);
+          logs += TestGyro(-gravity.y, -gravity.x, gravity.z + 1, number ++);
+          logs += TestGyro(-gravity.y, -gravity.x, -(gravity.z + 1), number ++);
+          logs += TestGyro(gravity.x, gravity.z + 1, gravity.y, number ++);
+          logs += TestGyro(gravity.x, -(gravity.z + 1), gravity.y, number ++);
+          logs += TestGyro(-gravity.x, gravity.z + 1, gravity.y, number ++);
+          logs += TestGyro(-gravity.x, -(gravity.z + 1), gravity.y, number ++);
+          logs += TestGyro(gravity.x, gravity.z + 1, -gravity.y, number ++);
+          logs += TestGyro(gravity.x, -(gravity.z + 1), -gravity.y, number ++);
+          logs += TestGyro(-gravity.x, gravity.z + 1, -gravity.y, number ++);
+          logs += TestGyro(-gravity.x, -(gravity.z + 1), -gravity.y, number ++);
+          logs += TestGyro(gravity.y, gravity.z + 1, gravity.x, number ++);
+          logs += TestGyro(gravity.y, -(gravity.z + 1), gravity.x, number ++);
+          logs += TestGyro(-gravity.y, gravity.z + 1, gravity.x, number ++);
+          logs += TestGyro(-gravity.y, -(gravity.z + 1), gravity.x, number ++);
+          logs += TestGyro(gravity.y, gravity.z + 1, -gravity.x, number ++);
+          logs += TestGyro(gravity.y, -(gravity.z + 1), -gravity.x, number ++);
+          logs += TestGyro(-gravity.y, gravity.z + 1, -gravity.x, number ++);
+          logs += TestGyro(-gravity.y, -(gravity.z + 1), -gravity.x, number ++);
+          logs += TestGyro(gravity.z + 1, gravity.x, gravity.y, number ++);
+          logs += TestGyro(-(gravity.z + 1), gravity.x, gravity.y, number ++);
+          logs += TestGyro(gravity.z + 1, -gravity.x, gravity.y, number ++);
+          logs += TestGyro(-(gravity.z + 1), -gravity.x, gravity.y, number ++);
+          logs += TestGyro(gravity.z + 1, gravity.x, -gravity.y, number ++);
+          logs += TestGyro(-(gravity.z + 1), gravity.x, -gravity.y, number ++);
+          logs += TestGyro(gravity.z + 1, -gravity.x, -gravity.y, number ++);
+          logs += TestGyro(-(gravity.z + 1), -gravity.x, -gravity.y, number ++);
+          logs += TestGyro(gravity.z + 1, gravity.y, gravity.x, number ++);
+          logs += TestGyro(-(gravity.z + 1), gravity.y, gravity.x, number ++);
+          logs += TestGyro(gravity.z + 1, -gravity.y, gravity.x, number ++);
+          logs += TestGyro(-(gravity.z + 1), -gravity.y, gravity.x, number ++);
+          logs += TestGyro(gravity.z + 1, gravity.y, -gravity.x, number ++);
+          logs += TestGyro(-(gravity.z + 1), gravity.y, -gravity.x, number ++);
+          logs += TestGyro(gravity.z + 1, -gravity.y, -gravity.x, number ++);
+          logs += TestGyro(-(gravity.z + 1), -gravity.y, -gravity.x, number ++);
 
           Debug.Log(logs);
         }
