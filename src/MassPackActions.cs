@@ -332,7 +332,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterInitializeError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterInitializeError(10);
 					}
 				}
 			});
@@ -369,7 +369,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterShowLeaderboardError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterShowLeaderboardError(10);
 					}
 				}
 			});
@@ -411,7 +411,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterShowAchievementsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterShowAchievementsError(10);
 					}
 				}
 			});
@@ -447,7 +447,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackGameCenterReportLeaderboardScoreError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackGameCenterReportLeaderboardScoreError(10);
 		}
 	}
 
@@ -461,7 +461,7 @@ public partial class MassPack : Singleton<MassPack> {
 			}
 			else
 			{
-				EventMassPackGameCenterReportLeaderboardScoreError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackGameCenterReportLeaderboardScoreError(20);
 			}
 		});
 	}
@@ -488,7 +488,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackGameCenterReportAchievementProgressError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackGameCenterReportAchievementProgressError(_id, 10);
 		}
 	}
 
@@ -502,7 +502,7 @@ public partial class MassPack : Singleton<MassPack> {
 			}
 			else
 			{
-				EventMassPackGameCenterReportAchievementProgressError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackGameCenterReportAchievementProgressError(_id, 20);
 			}
 		});
 	}
@@ -562,7 +562,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterInitializeError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterInitializeError(10);
 					}
 				}
 			});
@@ -599,7 +599,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterShowLeaderboardError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterShowLeaderboardError(10);
 					}
 				}
 			});
@@ -641,7 +641,7 @@ public partial class MassPack : Singleton<MassPack> {
 					}
 					else
 					{
-						EventMassPackGameCenterShowAchievementsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+						EventMassPackGameCenterShowAchievementsError(10);
 					}
 				}
 			});
@@ -677,7 +677,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackGameCenterReportLeaderboardScoreError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackGameCenterReportLeaderboardScoreError(10);
 		}
 	}
 
@@ -691,7 +691,7 @@ public partial class MassPack : Singleton<MassPack> {
 			}
 			else
 			{
-				EventMassPackGameCenterReportLeaderboardScoreError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackGameCenterReportLeaderboardScoreError(20);
 			}
 		});
 	}
@@ -718,7 +718,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackGameCenterReportAchievementProgressError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackGameCenterReportAchievementProgressError(_id, 10);
 		}
 	}
 
@@ -732,7 +732,7 @@ public partial class MassPack : Singleton<MassPack> {
 			}
 			else
 			{
-				EventMassPackGameCenterReportAchievementProgressError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackGameCenterReportAchievementProgressError(_id, 20);
 			}
 		});
 	}
@@ -1200,7 +1200,7 @@ public partial class MassPack : Singleton<MassPack> {
 		
 		if (!massPack.isIAPAvailable())
 		{
-			massPack.EventMassPackIAPRequestProductsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_NOT_ENABLED);
+			massPack.EventMassPackIAPRequestProductsError(-10);
 			return;
 		}
 
@@ -1329,7 +1329,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 		if (productList.Count <= 0)
 		{
-			EventMassPackIAPRequestProductsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackIAPRequestProductsError(10);
 			return;
 		}
 
@@ -1337,7 +1337,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 			if (_productList == null)
 			{
-				EventMassPackIAPRequestProductsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackIAPRequestProductsError(20);
 				return;
 			}
 
@@ -1378,7 +1378,7 @@ public partial class MassPack : Singleton<MassPack> {
 		        }
 		        else
 		        {
-		            EventMassPackIAPBuyProductError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+		            EventMassPackIAPBuyProductError(_id, 20);
 		        }
             });
 		}
@@ -1397,7 +1397,7 @@ public partial class MassPack : Singleton<MassPack> {
                     GooglePurchase googlePurchase = IAP.GetGooglePurchaseFromPlatformId(product.platformId_);
                     if (googlePurchase == null)
                     {
-		                EventMassPackIAPBuyProductError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+		                EventMassPackIAPBuyProductError(_id, 20);
                     }
                     else
                     {
@@ -1419,7 +1419,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackIAPRestoreProductError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+			EventMassPackIAPRestoreProductError(30);
 		}
 	}
 
@@ -1444,7 +1444,7 @@ public partial class MassPack : Singleton<MassPack> {
 		
 		if (productList.Count <= 0)
 		{
-			EventMassPackIAPRestoreProductError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackIAPRestoreProductError(10);
 			return;
 		}
 		
@@ -1506,7 +1506,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 		if (productList.Count <= 0)
 		{
-			EventMassPackIAPRequestProductsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackIAPRequestProductsError(10);
 			return;
 		}
 
@@ -1514,7 +1514,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 			if (_productList == null)
 			{
-				EventMassPackIAPRequestProductsError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackIAPRequestProductsError(20);
 				return;
 			}
 
@@ -1555,7 +1555,7 @@ public partial class MassPack : Singleton<MassPack> {
                 }
                 else
                 {
-                    EventMassPackIAPBuyProductError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+                    EventMassPackIAPBuyProductError(_id, 20);
                 }
             });
         }
@@ -1574,7 +1574,7 @@ public partial class MassPack : Singleton<MassPack> {
                     AmazonReceipt amazonPurchase = IAP.GetAmazonPurchaseFromPlatformId(product.platformId_);
                     if (amazonPurchase == null)
                     { 
-                        EventMassPackIAPBuyProductError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+                        EventMassPackIAPBuyProductError(_id, 20);
                     }
                     else
                     {
@@ -1596,7 +1596,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackIAPRestoreProductError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+			EventMassPackIAPRestoreProductError(30);
 		}
 	}
 
@@ -1621,7 +1621,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 		if (productList.Count <= 0)
 		{
-			EventMassPackIAPRestoreProductError(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackIAPRestoreProductError(10);
 			return;
 		}
 
@@ -2116,7 +2116,7 @@ public partial class MassPack : Singleton<MassPack> {
         if (ad.state_ == MopubRewardedAdState.LOADING)
         {
 		    ad.state_ = MopubRewardedAdState.NOT_LOADED;
-		    EventMassPackMopubInitializeRewardedAdError(ad.id_, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+		    EventMassPackMopubInitializeRewardedAdError(ad.id_, 30);
 		}
         else if (ad.state_ == MopubRewardedAdState.SHOWING)
         {
@@ -2509,12 +2509,12 @@ public partial class MassPack : Singleton<MassPack> {
 			case MopubInterstitialAdState.NOT_LOADED:
 			case MopubInterstitialAdState.SHOWING:
 			    ad.state_ = MopubInterstitialAdState.LOADING;
-				EventMassPackShowInterstitialAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackShowInterstitialAdError(_id, 20);
                 MoPubBinding.requestInterstitialAd(ad.platformId_);
 			break;
 			
 			case MopubInterstitialAdState.LOADING:
-				EventMassPackShowInterstitialAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+				EventMassPackShowInterstitialAdError(_id, 30);
 			break;
 			
 			case MopubInterstitialAdState.LOADED:
@@ -2585,12 +2585,12 @@ public partial class MassPack : Singleton<MassPack> {
 			case MopubRewardedAdState.NOT_LOADED:
 			case MopubRewardedAdState.SHOWING:
 			    ad.state_ = MopubRewardedAdState.LOADING;
-				EventMassPackShowRewardedAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackShowRewardedAdError(_id, 20);
                 MoPubBinding.requestRewardedVideo(ad.platformId_, ad.mediationSettings_);
 			break;
 			
 			case MopubRewardedAdState.LOADING:
-				EventMassPackShowRewardedAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+				EventMassPackShowRewardedAdError(_id, 30);
 			break;
 			
 			case MopubRewardedAdState.LOADED:
@@ -2625,14 +2625,14 @@ public partial class MassPack : Singleton<MassPack> {
 				}
 			    
 			    ad.state_ = MopubBannerAdState.LOADING;
-				EventMassPackShowBannerAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackShowBannerAdError(_id, 20);
 				MoPubBinding.createBanner(ad.size_, ad.position_, ad.platformId_);
 			break;
 			
 			case MopubBannerAdState.LOADING:
 			case MopubBannerAdState.LOADING_AND_HIDE:
 				ad.state_ = MopubBannerAdState.LOADING;
-				EventMassPackShowBannerAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+				EventMassPackShowBannerAdError(_id, 30);
 			break;
 			
 			case MopubBannerAdState.LOADED:
@@ -2665,13 +2665,13 @@ public partial class MassPack : Singleton<MassPack> {
 		switch (ad.state_)
 		{
 			case MopubBannerAdState.NOT_LOADED:
-				EventMassPackHideBannerAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackHideBannerAdError(_id, 20);
 			break;
 			
 			case MopubBannerAdState.LOADING:
 			case MopubBannerAdState.LOADING_AND_HIDE:
 				ad.state_ = MopubBannerAdState.LOADING_AND_HIDE;
-				EventMassPackHideBannerAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+				EventMassPackHideBannerAdError(_id, 30);
 			break;
 			
 			case MopubBannerAdState.LOADED:
@@ -2704,7 +2704,7 @@ public partial class MassPack : Singleton<MassPack> {
 		switch (ad.state_)
 		{
 			case MopubBannerAdState.NOT_LOADED:
-				EventMassPackDestroyBannerAdError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+				EventMassPackDestroyBannerAdError(_id, 20);
 			break;
 			
 			case MopubBannerAdState.LOADING:
@@ -3577,7 +3577,7 @@ public partial class MassPack : Singleton<MassPack> {
 	{		
 		if (!string.IsNullOrEmpty(_result.Error))
 		{
-			EventMassPackFacebookGetProfilePhotoError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackFacebookGetProfilePhotoError(_id, 10);
 		}
 		else if (_result.Texture != null)
 		{
@@ -3585,7 +3585,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackFacebookGetProfilePhotoError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+			EventMassPackFacebookGetProfilePhotoError(_id, 20);
 		}
 	}
 
@@ -3787,7 +3787,7 @@ public partial class MassPack : Singleton<MassPack> {
 		
 		freeCoinsAdWatched(FreeCoinsType.TAPJOY);
 
-		EventMassPackFreeCoinsShowClose(DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_CONFIG);
+		EventMassPackFreeCoinsShowClose(30);
 	}
 
 	public void _TJPlacement_HandlePlacementRequestSuccess(TJPlacement placement)
@@ -4048,7 +4048,7 @@ public partial class MassPack : Singleton<MassPack> {
 		if (!string.IsNullOrEmpty(_result.Error))
 		{
 			MassUtils.Log("_ServerVerifyIapPurchaseResult Error Response:\n" + _result.Error);
-			EventMassPackServerVerifyIapPurchaseError(iap.id_, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL, _result.Error);
+			EventMassPackServerVerifyIapPurchaseError(iap.id_, 10, _result.Error);
 		}
 		else 
 		{
@@ -4061,7 +4061,7 @@ public partial class MassPack : Singleton<MassPack> {
 			}
 			else 
 			{
-				EventMassPackServerVerifyIapPurchaseError(iap.id_, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG, _result.Text);
+				EventMassPackServerVerifyIapPurchaseError(iap.id_, 20, _result.Text);
 			}
 		}
 		
@@ -4399,7 +4399,7 @@ public partial class MassPack : Singleton<MassPack> {
 	{
 		if (!string.IsNullOrEmpty(_result.Error))
 		{
-			EventMassPackGetImageError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_INVALID_URL);
+			EventMassPackGetImageError(_id, 10);
 		}
 		else if (_result.Texture != null)
 		{
@@ -4407,7 +4407,7 @@ public partial class MassPack : Singleton<MassPack> {
 		}
 		else 
 		{
-			EventMassPackGetImageError(_id, DOWNLOAD_ASSET_BUNDLE_CONFIG_ERROR_DOWNLOADING_CONFIG);
+			EventMassPackGetImageError(_id, 20);
 		}
 	}
 
