@@ -1775,7 +1775,7 @@ public partial class MassPack : Singleton<MassPack> {
 		MoPubBinding.enableDebug(false);
 	}
 
-	public MopubInterstitialAd GetMopupInterstitialAdFromId(string _id)
+	public MopubInterstitialAd GetMopubInterstitialAdFromId(string _id)
 	{
 		if (!isMopubAvailable()) return null;
 
@@ -1787,7 +1787,7 @@ public partial class MassPack : Singleton<MassPack> {
 		return null;
 	}
 
-	private MopubInterstitialAd GetMopupInterstitialAdFromPlatformId(string _platformId)
+	private MopubInterstitialAd GetMopubInterstitialAdFromPlatformId(string _platformId)
 	{
 		if (!isMopubAvailable()) return null;
 
@@ -1799,7 +1799,7 @@ public partial class MassPack : Singleton<MassPack> {
 		return null;
 	}
 
-	private MopubRewardedAd GetMopupRewardedAdFromId(string _id)
+	private MopubRewardedAd GetMopubRewardedAdFromId(string _id)
 	{
 		if (!isMopubRewardedAvailable()) return null;
 
@@ -1811,7 +1811,7 @@ public partial class MassPack : Singleton<MassPack> {
 		return null;
 	}
 
-	private MopubRewardedAd GetMopupRewardedAdFromPlatformId(string _platformId)
+	private MopubRewardedAd GetMopubRewardedAdFromPlatformId(string _platformId)
 	{
 		if (!isMopubRewardedAvailable()) return null;
 
@@ -1823,7 +1823,7 @@ public partial class MassPack : Singleton<MassPack> {
 		return null;
 	}
 
-	public MopubBannerAd GetMopupBannerAdFromId(string _id)
+	public MopubBannerAd GetMopubBannerAdFromId(string _id)
 	{
 		if (!isMopubBannerAvailable()) return null;
 
@@ -1835,7 +1835,7 @@ public partial class MassPack : Singleton<MassPack> {
 		return null;
 	}
 
-	private MopubBannerAd GetMopupBannerAdFromPlatformId(string _platformId)
+	private MopubBannerAd GetMopubBannerAdFromPlatformId(string _platformId)
 	{
 		if (!isMopubBannerAvailable()) return null;
 
@@ -1973,7 +1973,7 @@ public partial class MassPack : Singleton<MassPack> {
         float height = bannerData.height;
 		MassUtils.Log("MoPubManagerAdViewDidLoadAdEvent adUnitId: " + adUnitId + " height: " + height);
 		
-		MopubBannerAd ad = GetMopupBannerAdFromPlatformId(adUnitId);
+		MopubBannerAd ad = GetMopubBannerAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		ad.height_ = height;
@@ -1993,7 +1993,7 @@ public partial class MassPack : Singleton<MassPack> {
     {
 		MassUtils.Log("MoPubManagerAdViewDidFailToLoadAdEvent adUnitId: " + adUnitId);
 		
-		MopubBannerAd ad = GetMopupBannerAdFromPlatformId(adUnitId);
+		MopubBannerAd ad = GetMopubBannerAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		if ((ad.state_ == MopubBannerAdState.LOADING) || (ad.state_ == MopubBannerAdState.LOADING_AND_HIDE))
@@ -2009,7 +2009,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public bool _IsMoPubBannerShowing(string _id)
 	{
-		MassPack.MopubBannerAd banner = GetMopupBannerAdFromId(_id);
+		MassPack.MopubBannerAd banner = GetMopubBannerAdFromId(_id);
 		if (banner != null)
 		{
 			return banner.state_ == MopubBannerAdState.SHOWING;
@@ -2025,7 +2025,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public float _GetMoPubBannerHeight(string _id)
 	{
-		MassPack.MopubBannerAd banner = GetMopupBannerAdFromId(_id);
+		MassPack.MopubBannerAd banner = GetMopubBannerAdFromId(_id);
 		if (banner != null)
 		{
 			return banner.height_;
@@ -2041,7 +2041,7 @@ public partial class MassPack : Singleton<MassPack> {
     private void MoPubManagerInterstitialDidLoadAdEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManagerInterstitialDidLoadAdEvent adUnitId: " + adUnitId);
-		MopubInterstitialAd ad = GetMopupInterstitialAdFromPlatformId(adUnitId);
+		MopubInterstitialAd ad = GetMopubInterstitialAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 		
 		ad.state_ = MopubInterstitialAdState.LOADED;
@@ -2050,7 +2050,7 @@ public partial class MassPack : Singleton<MassPack> {
 	private void MoPubManagerInterstitialDidFailToLoadAdEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManagerInterstitialDidFailToLoadAdEvent adUnitId: " + adUnitId);
-		MopubInterstitialAd ad = GetMopupInterstitialAdFromPlatformId(adUnitId);
+		MopubInterstitialAd ad = GetMopubInterstitialAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		bool showAdError = false;
@@ -2067,7 +2067,7 @@ public partial class MassPack : Singleton<MassPack> {
         _MopubUnityPause(false);
         
 		MassUtils.Log("MoPubManagerInterstitialDidDismissEvent adUnitId: " + adUnitId);
-		MopubInterstitialAd ad = GetMopupInterstitialAdFromPlatformId(adUnitId);
+		MopubInterstitialAd ad = GetMopubInterstitialAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		bool showAdSuccess = false;
@@ -2084,7 +2084,7 @@ public partial class MassPack : Singleton<MassPack> {
 	private void MoPubManagerInterstitialDidExpireEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManagerInterstitialDidExpireEvent adUnitId: " + adUnitId);
-		MopubInterstitialAd ad = GetMopupInterstitialAdFromPlatformId(adUnitId);
+		MopubInterstitialAd ad = GetMopubInterstitialAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		ad.state_ = MopubInterstitialAdState.NOT_LOADED;
@@ -2097,7 +2097,7 @@ public partial class MassPack : Singleton<MassPack> {
 	private void MoPubManager_onRewardedVideoLoadedEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManager_onRewardedVideoLoadedEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
         if (ad == null) return;
         
         if (ad.state_ == MopubRewardedAdState.LOADING)
@@ -2110,7 +2110,7 @@ public partial class MassPack : Singleton<MassPack> {
 	private void MoPubManager_onRewardedVideoFailedEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManager_onRewardedVideoFailedEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
         if (ad == null) return;
         
         if (ad.state_ == MopubRewardedAdState.LOADING)
@@ -2130,7 +2130,7 @@ public partial class MassPack : Singleton<MassPack> {
 	private void MoPubManager_onRewardedVideoExpiredEvent(string adUnitId)
     {
 		MassUtils.Log("MoPubManager_onRewardedVideoExpiredEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
         if (ad == null) return;
         
         if ((ad.state_ == MopubRewardedAdState.LOADING) || (ad.state_ == MopubRewardedAdState.LOADED))
@@ -2145,7 +2145,7 @@ public partial class MassPack : Singleton<MassPack> {
 		_MopubUnityPause(true);
 		
 		MassUtils.Log("MoPubManager_onRewardedVideoShownEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
 		if (ad == null) return;
         
         if ((ad.state_ == MopubRewardedAdState.LOADING) || (ad.state_ == MopubRewardedAdState.LOADED))
@@ -2160,7 +2160,7 @@ public partial class MassPack : Singleton<MassPack> {
         _MopubUnityPause(false);
         
 		MassUtils.Log("MoPubManager_onRewardedVideoShownEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
 		if (ad == null) return;
         
         ad.state_ = MopubRewardedAdState.LOADING;
@@ -2173,7 +2173,7 @@ public partial class MassPack : Singleton<MassPack> {
     {
 		string adUnitId = _rewardedVideoData.adUnitId;
 		MassUtils.Log("MoPubManager_onRewardedVideoReceivedRewardEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
 		if (ad == null) return;
         
         ad.isReward_ = true;
@@ -2186,7 +2186,7 @@ public partial class MassPack : Singleton<MassPack> {
         _MopubUnityPause(false);
         
 		MassUtils.Log("MoPubManager_onRewardedVideoClosedEvent adUnitId: " + adUnitId);
-		MopubRewardedAd ad = GetMopupRewardedAdFromPlatformId(adUnitId);
+		MopubRewardedAd ad = GetMopubRewardedAdFromPlatformId(adUnitId);
 		if (ad == null) return;
 
 		bool showAdSuccess = false;
@@ -2497,7 +2497,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 
-		MopubInterstitialAd ad = GetMopupInterstitialAdFromId(_id);
+		MopubInterstitialAd ad = GetMopubInterstitialAdFromId(_id);
 		if (ad == null) 
 		{
 			EventMassPackShowInterstitialAdError(_id, 15);
@@ -2573,7 +2573,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 
-		MopubRewardedAd ad = GetMopupRewardedAdFromId(_id);
+		MopubRewardedAd ad = GetMopubRewardedAdFromId(_id);
 		if (ad == null) 
 		{
 			EventMassPackShowRewardedAdError(_id, 15);
@@ -2609,7 +2609,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 		
-		MopubBannerAd ad = GetMopupBannerAdFromId(_id);
+		MopubBannerAd ad = GetMopubBannerAdFromId(_id);
 		if (ad == null) 
 		{
 			EventMassPackShowBannerAdError(_id, 15);
@@ -2655,7 +2655,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 		
-		MopubBannerAd ad = GetMopupBannerAdFromId(_id);
+		MopubBannerAd ad = GetMopubBannerAdFromId(_id);
 		if (ad == null) 
 		{
 			EventMassPackHideBannerAdError(_id, 15);
@@ -2694,7 +2694,7 @@ public partial class MassPack : Singleton<MassPack> {
 			return;
 		}
 		
-		MopubBannerAd ad = GetMopupBannerAdFromId(_id);
+		MopubBannerAd ad = GetMopubBannerAdFromId(_id);
 		if (ad == null) 
 		{
 			EventMassPackDestroyBannerAdError(_id, 15);

@@ -481,7 +481,7 @@ namespace CubeTube {
             // Cancelling first keeps a single pending poll when this is called again from outside.
             CancelFirstMainMenuAd();
 
-            MassPack.MopubInterstitialAd lMopubInterstitialAd = MassPack.Instance.GetMopupInterstitialAdFromId(MassGameCustom.MOPUB_MAIN_MENU);
+            MassPack.MopubInterstitialAd lMopubInterstitialAd = MassPack.Instance.GetMopubInterstitialAdFromId(MassGameCustom.MOPUB_MAIN_MENU);
             if (lMopubInterstitialAd == null) {
                 return;
             }
