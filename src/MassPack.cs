@@ -592,7 +592,6 @@ public partial class MassPack : Singleton<MassPack> {
 
 		if (!ValidateMassPackPlugin()) return false;
 
-		bool result = androidMasspackPlugin_.Call<bool>("isTablet");
-		return result;
+		return androidMasspackPlugin_.Call<bool>("isTablet");
 	}
 }

@@ -988,7 +988,7 @@ public partial class MassPack : Singleton<MassPack> {
 			IAPProducts_.Add(product);
 		}
 
-		IAPRequestProducts((System.Action)null, (System.Action<int>)null);
+		IAPRequestProducts(null, null);
 	}
 
 	private bool isIAPAvailable()
@@ -2210,8 +2210,7 @@ public partial class MassPack : Singleton<MassPack> {
     
     public void ResetMopubInterstitialAdLastShowTime()
     {
-	    long lastShowTime = GetSystemSeconds(); 
-        MopubInterstitialAdLastShowTime_ = lastShowTime;
+        MopubInterstitialAdLastShowTime_ = GetSystemSeconds();
     }
 
 	#endregion
@@ -4274,7 +4273,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void ResourcesPreload(System.Action _successAction = null, System.Action<int> _errorAction = null, System.Action<float> _progressAction = null)
 	{
-		ResourcesPreload((List<string>)null, _successAction, _errorAction, _progressAction);
+		ResourcesPreload(null, _successAction, _errorAction, _progressAction);
 	}
 
 	public static void ResourcesPreload(List<string> _resourcesList, System.Action _successAction = null, System.Action<int> _errorAction = null, System.Action<float> _progressAction = null)
