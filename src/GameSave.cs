@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using SolvaVo.Collections;
-
 /// <summary>
 /// The player's saved counters, kept in PlayerPrefs so they last from one start to the next.
 /// </summary>
@@ -114,7 +112,7 @@ public class GameSave
     /// </summary>
     public static bool IsAdFree()
     {
-        MassPack massPack = Singleton<MassPack>.Instance;
+        MassPack massPack = MassPack.Instance;
 
         MassPack.MassPackIAP iap = massPack.GetActiveIAP();
         if (CubeTube.MassGameCustom.AD_FREE.Equals(iap.id_) && !string.IsNullOrEmpty(iap.receipt_))

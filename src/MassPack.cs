@@ -334,22 +334,22 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static DeviceData GetDeviceData()
 	{
-		return Singleton<MassPack>.Instance.deviceData_;
+		return Instance.deviceData_;
 	}
 
 	public static bool IsDevicePlatformIos()
 	{
-		return Singleton<MassPack>.Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_IOS);
+		return Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_IOS);
 	}
 
 	public static bool IsDevicePlatformAndroid()
 	{
-		return Singleton<MassPack>.Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_ANDROID);
+		return Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_ANDROID);
 	}
 
 	public static bool IsDevicePlatformAmazon()
 	{
-		return Singleton<MassPack>.Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_AMAZON);
+		return Instance.deviceData_.platform_.Equals(DEVICE_PLATFORM_AMAZON);
 	}
 
     void Awake()
@@ -533,7 +533,7 @@ public partial class MassPack : Singleton<MassPack> {
 
     public static void Initialization()
     {
-    	MassPack massPack = Singleton<MassPack>.Instance;
+    	MassPack massPack = Instance;
     	massPack.DoNothing();
     }
 

@@ -46,22 +46,22 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static bool IsGameCenterAuthenticated()
 	{
-		return Singleton<MassPack>.Instance._IsGameCenterAuthenticated();
+		return Instance._IsGameCenterAuthenticated();
 	}
 
 	public static void EventGameCenterLogout()
 	{
-		Singleton<MassPack>.Instance._EventGameCenterLogout();
+		Instance._EventGameCenterLogout();
 	}
 
 	public static void AddEventGameCenterLogout(System.Action _event)
 	{
-		Singleton<MassPack>.Instance._AddEventGameCenterLogout(_event);
+		Instance._AddEventGameCenterLogout(_event);
 	}
 
 	public static void RemoveEventGameCenterLogout(System.Action _event)
 	{
-		Singleton<MassPack>.Instance._RemoveEventGameCenterLogout(_event);
+		Instance._RemoveEventGameCenterLogout(_event);
 	}
 
 	private bool _IsGameCenterAuthenticated()
@@ -87,12 +87,12 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static string GetGameCenterLeaderdoardId(string _id)
 	{
-		return Singleton<MassPack>.Instance._GetGameCenterLeaderdoardId(_id);
+		return Instance._GetGameCenterLeaderdoardId(_id);
 	}
 
 	public static string GetGameCenterAchievementId(string _id)
 	{
-		return Singleton<MassPack>.Instance._GetGameCenterAchievementId(_id);
+		return Instance._GetGameCenterAchievementId(_id);
 	}
 
 	private string _GetGameCenterLeaderdoardId(string _id)
@@ -119,7 +119,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GameCenterInitialize(System.Action<string, string> _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackGameCenterInitializeSuccess_ = _successAction;
 		massPack.eventsMassPackGameCenterInitializeError_ = _errorAction;
 
@@ -156,7 +156,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GameCenterShowLeaderboard(string _id, System.Action<string> _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackGameCenterShowLeaderboardSuccess_ = _successAction;
 		massPack.eventsMassPackGameCenterShowLeaderboardError_ = _errorAction;
 
@@ -188,7 +188,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GameCenterShowAchievements(System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackGameCenterShowAchievementsSuccess_ = _successAction;
 		massPack.eventsMassPackGameCenterShowAchievementsError_ = _errorAction;
 
@@ -220,7 +220,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GameCenterReportLeaderboardScore(string _id, long _score, System.Action<string, long> _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 
 		if (_score > 0) FacebookSendScore(_id, _score);
 
@@ -261,7 +261,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GameCenterReportAchievementProgress(string _id, double _progress, System.Action<string, double> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackGameCenterReportAchievementProgressSuccess_ = _successAction;
 		massPack.eventsMassPackGameCenterReportAchievementProgressError_ = _errorAction;
 
@@ -805,7 +805,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static bool isIcloudAvailable()
 	{
-		return Singleton<MassPack>.Instance._isIcloudAvailable();
+		return Instance._isIcloudAvailable();
 	}
 
 	private bool _isIcloudManual()
@@ -815,7 +815,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool isIcloudManual()
 	{
-		return Singleton<MassPack>.Instance._isIcloudManual();
+		return Instance._isIcloudManual();
 	}
 	#endregion
 
@@ -835,7 +835,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static void IcloudInitialize()
 	{
-		if (isIcloudAvailable()) Singleton<MassPack>.Instance._IcloudInitialize();
+		if (isIcloudAvailable()) Instance._IcloudInitialize();
 	}
 	
 	private void _IcloudInitialize()
@@ -849,7 +849,7 @@ public partial class MassPack : Singleton<MassPack> {
 		System.Action<string> _successWriteAction,
 		System.Action<string, int> _errorWriteAction)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIcloudReadFileSuccess_ = _successReadAction;
 		massPack.eventsMassPackIcloudReadFileError_ = _errorReadAction;
 		massPack.eventsMassPackIcloudWriteFileSuccess_ = _successWriteAction;
@@ -860,7 +860,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IcloudDisable()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIcloudReadFileSuccess_ = null;
 		massPack.eventsMassPackIcloudReadFileError_ = null;
 		massPack.eventsMassPackIcloudWriteFileSuccess_ = null;
@@ -871,7 +871,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IcloudReadFile(string fileName)
 	{
-		Singleton<MassPack>.Instance._IcloudReadFile(fileName);
+		Instance._IcloudReadFile(fileName);
 	}
 
 	private void EventMassPackIcloudReadFileSuccess(string name, string text)
@@ -897,7 +897,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IcloudWriteFile(string fileName, string fileText)
 	{
-		Singleton<MassPack>.Instance._IcloudWriteFile(fileName, fileText);
+		Instance._IcloudWriteFile(fileName, fileText);
 	}
 
 	private void EventMassPackIcloudWriteFileSuccess(string name)
@@ -1003,7 +1003,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static List<MassPackIAPProduct> GetIAPAllProducts()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		return massPack._GetIAPAllProducts();
 	}
 
@@ -1029,7 +1029,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static MassPackIAPProduct GetIAPProduct(string _id)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		return massPack._GetIAPProduct(_id);
 	}
 
@@ -1045,7 +1045,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IAPProductsLoaded()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		return massPack._IAPProductsLoaded();
 	}
 
@@ -1116,7 +1116,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool SetActiveIAPRestore(int _number)
 	{
-		return Singleton<MassPack>.Instance._SetActiveIAPRestore(_number);
+		return Instance._SetActiveIAPRestore(_number);
 	}
 
 	public void AddActiveIAPRestore(string _platformId, string _receipt, string _signature)
@@ -1145,7 +1145,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static bool IAPAvailable()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 
 		switch (massPack.deviceData_.platform_)
 		{
@@ -1162,7 +1162,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IAPRestoreAvailable()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		switch (massPack.deviceData_.platform_)
 		{
@@ -1194,7 +1194,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IAPRequestProducts(bool _force, System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIAPRequestProductsSuccess_ = _successAction;
 		massPack.eventsMassPackIAPRequestProductsError_ = _errorAction;
 		
@@ -1238,14 +1238,14 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IAPBuyProductCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIAPBuyProductSuccess_ = null;
 		massPack.eventsMassPackIAPBuyProductError_ = null;
 	}
 
 	public static void IAPBuyProduct(string _id, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIAPBuyProductSuccess_ = _successAction;
 		massPack.eventsMassPackIAPBuyProductError_ = _errorAction;
 		
@@ -1278,14 +1278,14 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void IAPRestoreProductsCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIAPRestoreProductSuccess_ = null;
 		massPack.eventsMassPackIAPRestoreProductError_ = null;
 	}
 
 	public static void IAPRestoreProducts(System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackIAPRestoreProductSuccess_ = _successAction;
 		massPack.eventsMassPackIAPRestoreProductError_ = _errorAction;
 		
@@ -2004,7 +2004,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IsMoPubBannerShowing(string _id)
 	{
-		return Singleton<MassPack>.Instance._IsMoPubBannerShowing(_id);
+		return Instance._IsMoPubBannerShowing(_id);
 	}
 
 	public bool _IsMoPubBannerShowing(string _id)
@@ -2020,7 +2020,7 @@ public partial class MassPack : Singleton<MassPack> {
   
 	public static float GetMoPubBannerHeight(string _id)
 	{
-		return Singleton<MassPack>.Instance._GetMoPubBannerHeight(_id);
+		return Instance._GetMoPubBannerHeight(_id);
 	}
 	
 	public float _GetMoPubBannerHeight(string _id)
@@ -2231,7 +2231,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubInitializeInterstitialAds(string _id = null, System.Action _successAction = null, System.Action<int> _errorAction = null) 
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackMopubInitializeInterstitialAdsSuccess_ = _successAction;
 		massPack.eventsMassPackMopubInitializeInterstitialAdsError_ = _errorAction;
 
@@ -2261,7 +2261,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubShowInterstitialAd(string _id, int _timeFromLastAdInSeconds, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackShowInterstitialAdSuccess_ = _successAction;
 		massPack.eventsMassPackShowInterstitialAdError_ = _errorAction;
 		
@@ -2283,7 +2283,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubStartRewardedAds() 
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 
         if (massPack.isMopubRewardedAvailable())
         {
@@ -2303,14 +2303,14 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubInitializeRewardedAdCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackMopubInitializeRewardedAdSuccess_ = null;
 		massPack.eventsMassPackMopubInitializeRewardedAdError_ = null;
 	}
 
 	public static void MopubInitializeRewardedAds(string _id = null, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null) 
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackMopubInitializeRewardedAdSuccess_ = _successAction;
 		massPack.eventsMassPackMopubInitializeRewardedAdError_ = _errorAction;
 
@@ -2340,14 +2340,14 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubShowRewardedAdCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackShowRewardedAdSuccess_ = null;
 		massPack.eventsMassPackShowRewardedAdError_ = null;
 	}
 
 	public static void MopubShowRewardedAd(string _id, System.Action<string, bool, int> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackShowRewardedAdSuccess_ = _successAction;
 		massPack.eventsMassPackShowRewardedAdError_ = _errorAction;
 		
@@ -2379,7 +2379,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubShowBannerAd(string _id, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackShowBannerAdSuccess_ = _successAction;
 		massPack.eventsMassPackShowBannerAdError_ = _errorAction;
 		
@@ -2409,7 +2409,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubHideBannerAd(string _id, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackHideBannerAdSuccess_ = _successAction;
 		massPack.eventsMassPackHideBannerAdError_ = _errorAction;
 		
@@ -2439,7 +2439,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void MopubDestroyBannerAd(string _id, System.Action<string> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackDestroyBannerAdSuccess_ = _successAction;
 		massPack.eventsMassPackDestroyBannerAdError_ = _errorAction;
 		
@@ -2744,7 +2744,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool isFreeCoinsAvailable()
 	{
-		return Singleton<MassPack>.Instance._isFreeCoinsAvailable();
+		return Instance._isFreeCoinsAvailable();
 	}
 
 	private void freeCoinsAdWatched(FreeCoinsType _type)
@@ -2781,7 +2781,7 @@ public partial class MassPack : Singleton<MassPack> {
 
     public static void ResetFreeCoinsShowAd()
     {
-        Singleton<MassPack>.Instance._ResetFreeCoinsShowAd();
+        Instance._ResetFreeCoinsShowAd();
     }
 
     private void _ResetFreeCoinsShowAd()
@@ -2791,7 +2791,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void SetFreeCoinsShowAd(int _position, FreeCoinsType _type)
 	{
-		Singleton<MassPack>.Instance._SetFreeCoinsShowAd(_position, _type);
+		Instance._SetFreeCoinsShowAd(_position, _type);
 	}
 
 	private void _SetFreeCoinsShowAd(int _position, FreeCoinsType _type)
@@ -2820,7 +2820,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FreeCoinsInitialize(System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFreeCoinsInitializeSuccess_ = _successAction;
 		massPack.eventsMassPackFreeCoinsInitializeError_ = _errorAction;
 
@@ -2852,7 +2852,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FreeCoinsCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFreeCoinsShowSuccess_ = null;
 		massPack.eventsMassPackFreeCoinsShowError_ = null;
 		massPack.eventsMassPackFreeCoinsShowClose_ = null;
@@ -2860,7 +2860,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IsTapjoyFreeCoinsAvailable()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		if (!massPack.isTapjoyAvailable()) return false;
 		if (massPack.deviceData_.platform_.Equals(DEVICE_PLATFORM_AMAZON)) return false;
@@ -2870,7 +2870,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FreeCoinsShowTapjoy(System.Action<int> _successAction = null, System.Action<int> _errorAction = null, System.Action<int> _closeAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFreeCoinsShowSuccess_ = _successAction;
 		massPack.eventsMassPackFreeCoinsShowError_ = _errorAction;
 		massPack.eventsMassPackFreeCoinsShowClose_ = _closeAction;
@@ -2913,14 +2913,14 @@ public partial class MassPack : Singleton<MassPack> {
 
     public static void AnalyticsInitialize()
     {
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		if (!massPack.isAnalyticsAvailable()) return;
     }
 
 	public static void AnalyticsTrackTransaction(string productId, decimal price, string currency, string receipt, string signature)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isAnalyticsAvailable()) return;
 		
 		UnityEngine.Analytics.Analytics.Transaction(productId, price, currency, receipt, signature);
@@ -2928,7 +2928,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void AnalyticsTrackCustomEvent(string customEventName, IDictionary<string, object> eventData)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isAnalyticsAvailable()) return;
 		
 		MassUtils.Log ("CustomEvent: " + customEventName);
@@ -2999,8 +2999,8 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void NotificationRegister()
 	{
-		Singleton<MassPack>.Instance.LocalNotificationRegister();
-		Singleton<MassPack>.Instance.PushNotificationRegister();
+		Instance.LocalNotificationRegister();
+		Instance.PushNotificationRegister();
 	}
 
 	private void NotificationClearNotifiactions()
@@ -3087,7 +3087,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static string GetPushNotificationId()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.PushNotificationIdRefresh();
 		if (!string.IsNullOrEmpty(massPack.deviceData_.pushId_)) return massPack.deviceData_.pushId_;
 
@@ -3123,7 +3123,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void LocalNotificationSendMessageWithId(int _id, string _message, int _seconds, string _sound = "default", int _badge = 1)
 	{
-		Singleton<MassPack>.Instance._LocalNotificationSendMessageWithId(_id, _message, _seconds, _sound, _badge);
+		Instance._LocalNotificationSendMessageWithId(_id, _message, _seconds, _sound, _badge);
 	}
 
 	private void _LocalNotificationSendMessageWithId(int _id, string _message, int _seconds, string _sound, int _badge)
@@ -3147,7 +3147,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void LocalNotificationCancelMessageWithId(int _id)
 	{
-		Singleton<MassPack>.Instance._LocalNotificationCancelMessageWithId(_id);
+		Instance._LocalNotificationCancelMessageWithId(_id);
 	}
 
 	private void _LocalNotificationCancelMessageWithId(int _id)
@@ -3380,7 +3380,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookInit(System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFacebookInitSuccess_ = _successAction;
 		massPack.eventsMassPackFacebookInitError_ = _errorAction;
 
@@ -3400,7 +3400,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static string GetFacebookInviteTitle()
 	{
-		return Singleton<MassPack>.Instance._GetFacebookInviteTitle();
+		return Instance._GetFacebookInviteTitle();
 	}
 
 	public string _GetFacebookInviteMessage()
@@ -3410,12 +3410,12 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static string GetFacebookInviteMessage()
 	{
-		return Singleton<MassPack>.Instance._GetFacebookInviteMessage();
+		return Instance._GetFacebookInviteMessage();
 	}
 
 	public static string GetFacebookUserId()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isFacebookInitialized_) return string.Empty;
 
 		return string.Empty;
@@ -3433,7 +3433,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookLogin(System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFacebookLoginSuccess_ = _successAction;
 		massPack.eventsMassPackFacebookLoginError_ = _errorAction;
 
@@ -3453,7 +3453,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookLogout(System.Action _successAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isFacebookInitialized_) return;
 		
 		massPack.eventsMassPackFacebookLogoutSuccess_ = _successAction;
@@ -3463,7 +3463,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookSendScore(string _id, long _score)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isFacebookInitialized_)
 		{
 		    MassUtils.Log("FacebookSendScore facebook not initialized");
@@ -3494,7 +3494,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookGetFriendsScores(System.Action<List<FacebookFriendScore>> _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFacebookGetFriendsScoresSuccess_ = _successAction;
 		massPack.eventsMassPackFacebookGetFriendsScoresError_ = _errorAction;
 
@@ -3520,7 +3520,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookInvite(string _title, string _message, System.Action _successAction = null, System.Action<int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFacebookInviteSuccess_ = _successAction;
 		massPack.eventsMassPackFacebookInviteError_ = _errorAction;
 
@@ -3546,7 +3546,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void FacebookGetProfilePhoto(string _id, System.Action<string, Texture> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackFacebookGetProfilePhotoSuccess_ = _successAction;
 		massPack.eventsMassPackFacebookGetProfilePhotoError_ = _errorAction;
 
@@ -3592,7 +3592,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool IsFacebookUserPermission(string _permission)
 	{
-		return Singleton<MassPack>.Instance._IsFacebookUserPermission(_permission);
+		return Instance._IsFacebookUserPermission(_permission);
 	}
 
 	private bool _IsFacebookUserPermission(string _permission)
@@ -3608,7 +3608,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GetFacebookUserPermissions()
 	{
-		Singleton<MassPack>.Instance._GetFacebookUserPermissions();
+		Instance._GetFacebookUserPermissions();
 	}
 	
 	private void _GetFacebookUserPermissions()
@@ -3817,7 +3817,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool TapjoyFreeCoinsInitialize()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		if (massPack.isTapjoyAvailable()) 
 		{
@@ -3849,7 +3849,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static bool TapjoyFreeCoinsShow()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		if (!massPack.isTapjoyAvailable()) 
 		{
 			MassUtils.Log("TapjoyFreeCoinsShow !isTapjoyAvailable");
@@ -3896,7 +3896,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void PayPerEngagmentAction(string _actionId)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack._TapjoyPayPerEngagmentAction(_actionId);
 	}
 
@@ -3942,7 +3942,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	private static void CrashlyticsInitialize()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		if (!massPack.isCrashlyticsAvailable()) return;
 		
@@ -3951,7 +3951,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void CrashlyticsCrash()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		
 		if (!massPack.isCrashlyticsAvailable()) return;
 		
@@ -3974,14 +3974,14 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void ServerVerifyIapPurchaseCancel()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackServerVerifyIapPurchaseSuccess_ = null;
 		massPack.eventsMassPackServerVerifyIapPurchaseError_ = null;
 	}
 
 	public static bool ServerVerifyIapPurchase(System.Action<string> _successAction = null, System.Action<string, int, string> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackServerVerifyIapPurchaseSuccess_ = _successAction;
 		massPack.eventsMassPackServerVerifyIapPurchaseError_ = _errorAction;
 
@@ -4083,7 +4083,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool CanDisplayStoreProductInApp(string _id)
 	{
-		return Singleton<MassPack>.Instance._CanDisplayStoreProductInApp(_id);
+		return Instance._CanDisplayStoreProductInApp(_id);
 	}
 	
 	private bool _CanDisplayStoreProductInApp(string _id)
@@ -4095,7 +4095,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static void DisplayStoreProductInApp(string _id)
 	{
-		Singleton<MassPack>.Instance._DisplayStoreProductInApp(_id);
+		Instance._DisplayStoreProductInApp(_id);
 	}
 
 	public static void displayAndroidStoreWithProductId(string market, string web, string packageName)
@@ -4137,7 +4137,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void ShowRateUs()
 	{
-		Singleton<MassPack>.Instance._ShowRateUs();
+		Instance._ShowRateUs();
 	}
 
 	private void _ShowRateUs()
@@ -4147,7 +4147,7 @@ public partial class MassPack : Singleton<MassPack> {
 	
 	public static void ShowRateUs(string _id)
 	{
-		Singleton<MassPack>.Instance._ShowRateUs(_id);
+		Instance._ShowRateUs(_id);
 	}
 	
 	private void _ShowRateUs(string _id)
@@ -4265,7 +4265,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void CancelResourcesPreload()
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackResourcesPreloadSuccess_ = null;
 		massPack.eventsMassPackResourcesPreloadError_ = null;
         massPack.eventsMassPackResourcesPreloadProgress_ = null;
@@ -4278,7 +4278,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void ResourcesPreload(List<string> _resourcesList, System.Action _successAction = null, System.Action<int> _errorAction = null, System.Action<float> _progressAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackResourcesPreloadSuccess_ = _successAction;
 		massPack.eventsMassPackResourcesPreloadError_ = _errorAction;
 		massPack.eventsMassPackResourcesPreloadProgress_ = _progressAction;
@@ -4295,7 +4295,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static bool AreResourcesPreloaded(List<string> _resourcesList)
 	{
-		return Singleton<MassPack>.Instance._AreResourcesPreloaded(_resourcesList);
+		return Instance._AreResourcesPreloaded(_resourcesList);
 	}
 
 	private bool _AreResourcesPreloaded(List<string> _resourcesList)
@@ -4328,7 +4328,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void DownloadAssetBundleConfig(int _timeFromLastConnectionInSeconds, System.Action _successAction = null, System.Action<int> _errorAction = null, System.Action<float> _progressAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackDownloadAssetBundleConfigSuccess_ = _successAction;
 		massPack.eventsMassPackDownloadAssetBundleConfigError_ = _errorAction;
         massPack.eventsMassPackDownloadAssetBundleConfigProgress_ = _progressAction;
@@ -4381,7 +4381,7 @@ public partial class MassPack : Singleton<MassPack> {
 
 	public static void GetImage(string _id, string _url, System.Action<string, Texture> _successAction = null, System.Action<string, int> _errorAction = null)
 	{
-		MassPack massPack = Singleton<MassPack>.Instance;
+		MassPack massPack = Instance;
 		massPack.eventsMassPackGetImageSuccess_ = _successAction;
 		massPack.eventsMassPackGetImageError_ = _errorAction;
 		

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SolvaVo.Collections;
 
 /// <summary>
 /// A full-screen web page over the game: preloaded with the device's form posted to its URL, then
@@ -14,7 +13,7 @@ public static class MassWebView
 	public static void PreloadWebView(string url, WWWForm form, Action onSuccess, Action onFailure)
 	{
 		WWW www = new WWW(url, form);
-		Singleton<MassPack>.Instance.StartCoroutine(MassUtils.WaitForRequest(www, (WwwResult _result, string _id) => {
+		MassPack.Instance.StartCoroutine(MassUtils.WaitForRequest(www, (WwwResult _result, string _id) => {
 			if (!string.IsNullOrEmpty(_result.Error))
 			{
 				MassUtils.Log("PreloadWebView Error Response: " + _result.Error);
@@ -33,7 +32,7 @@ public static class MassWebView
 	public static void ShowWebView(Action onStart, Action onEnd)
 	{
 		onEnd_ = onEnd;
-		Singleton<MassPack>.Instance.AddBackButtonPressedListener(CloseWebView);
+		MassPack.Instance.AddBackButtonPressedListener(CloseWebView);
 
 		MassUtils.Log("MassWebView shows a page of " + (page_ == null ? 0 : page_.Text.Length) + " characters");
 		if (onStart != null) onStart();
@@ -41,7 +40,7 @@ public static class MassWebView
 
 	private static void CloseWebView()
 	{
-		Singleton<MassPack>.Instance.RemoveBackButtonPressedListener(CloseWebView);
+		MassPack.Instance.RemoveBackButtonPressedListener(CloseWebView);
 
 		Action onEnd = onEnd_;
 		onEnd_ = null;
