@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public class CrashlyticsManager : MonoBehaviour 
 {
-    static AndroidJavaRunnable re;
-    static AndroidJavaRunnable crashr;
-    
-
     static void _InitializeCrashlytics()
     {
         MassUtils.Log("_InitializeCrashlytics 1");

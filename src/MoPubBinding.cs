@@ -13,13 +13,6 @@ public class MoPubBinding
     private static AndroidJavaObject activityContext_ = null;
     private static AndroidJavaClass pluginClass_ = null;
 
-    static AndroidJavaRunnable dr;
-    static AndroidJavaRunnable ds;
-    static AndroidJavaRunnable dt;
-    static AndroidJavaRunnable du;
-    static AndroidJavaRunnable dv;
-    static AndroidJavaRunnable dw;
-
     public static void enableLocationSupport(bool shouldUseLocation)
     {
 
@@ -186,9 +179,9 @@ public class MoPubBinding
         if (activityContext_ == null)
         {
             // The activity is read from UnityPlayer's static currentActivity field.
-            using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass activityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                activityContext_ = pluginClass.GetStatic<AndroidJavaObject>("currentActivity");
+                activityContext_ = activityClass.GetStatic<AndroidJavaObject>("currentActivity");
             }
         }
         if (pluginClass_ == null)
