@@ -388,7 +388,7 @@ namespace CubeTube {
 
             if (!string.IsNullOrEmpty(_result.Error)) {
                 MassUtils.Log("_ServerConfigResult Error Response:\n" + _result.Error);
-                EventMassGameServerConfigError(PLAYS_FROM_START, _result.Error);
+                EventMassGameServerConfigError(10, _result.Error);
             } else {
 
                 MassUtils.Log(_result.Text);
