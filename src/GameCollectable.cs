@@ -84,7 +84,7 @@ public class GameCollectable : MonoBehaviour
         Quaternion rotation_middle = Quaternion.Slerp(_rotationStart, _rotationEnd, position_.z);
         transform.rotation = rotation_middle * temp_rotation_z;
     }
-    public void SetCollectablePosition(GameTerrainElement _element, int _collectableNumber, int _width, float TERRAIN_WIDTH, Vector3 _position, Quaternion _rotation)
+    public void SetCollectablePosition(GameTerrainElement _element, int _collectableNumber, int _width, float _terrainWidth, Vector3 _position, Quaternion _rotation)
     {
         StartState(State.ALIVE);
         // Only the height offset is stored; RefreshPosition adds it to each terrain position, so
